@@ -1,5 +1,4 @@
 using System;
-using MyCtlLibrary.SyntaxColors;
 using Ayuda.Functions;
 using Ayuda.Items;
 

@@ -5,7 +5,6 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using MyLibrary.XmlTools;
-using MyLibrary.TextTools;
 using Ayuda.Common;
 
 namespace Ayuda.Items

@@ -1,0 +1,9 @@
+using System.Windows.Forms;
+
+namespace Ayuda.Views {
+	/// <summary>
+	/// データベースビュー
+	/// </summary>
+	public class DBView : Control {
+	}
+}

@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace MyCtlLibrary
+{
+	/// <summary>
+	/// リストビュー
+	/// </summary>
+	public class ListViewEx : ListView
+	{
+	}
+}
