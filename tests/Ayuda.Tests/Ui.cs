@@ -65,25 +65,43 @@ namespace Ayuda.Tests
 		}
 
 		/// <summary>
-		/// Runs action; each modal form that opens meanwhile is handed to answer, which must close it.
+		/// Runs action; each modal form that opens meanwhile is handed to the next answer, which must
+		/// close it. A modal form left open after the answers run out is closed after a while, and
+		/// the test fails.
 		/// </summary>
 		public static void WithDialogs(Action action, params Action<Form>[] answers)
 		{
-			int next = 0;
+			int next = 0, waited = 0;
+			string unexpected = null;
 			Timer timer = new Timer();
-			timer.Interval = 200;
+			timer.Interval = 100;
 			timer.Tick += delegate {
-				Form top = Form.ActiveForm;
-				foreach (Form f in Application.OpenForms) { if (f.Modal) { top = f; } }
-				if (top != null && top.Modal && next < answers.Length) {
+				Form top = null;
+				foreach (Form f in Application.OpenForms) { if (f.Modal && f.Visible) { top = f; } }
+				if (top == null) { waited = 0; return; }
+				if (next < answers.Length) {
 					timer.Stop();
 					answers[next++](top);
 					timer.Start();
+				} else if (++waited > 20) {
+					unexpected = top.Text;
+					top.Close();
 				}
 			};
 			timer.Start();
 			try { action(); } finally { timer.Stop(); timer.Dispose(); }
+			Assert.Null(unexpected);
 			Assert.Equal(answers.Length, next);
+		}
+
+		/// <summary>Answers a file dialog with a path.</summary>
+		public static void ChooseFile(Form f, string path)
+		{
+			foreach (Control c in f.Controls) {
+				ComboBox cb = c as ComboBox;
+				if (cb != null && cb.DropDownStyle != ComboBoxStyle.DropDownList) { cb.Text = path; }
+			}
+			((Button)f.AcceptButton).PerformClick();
 		}
 
 		public static T Find<T>(Control parent) where T : Control

@@ -457,7 +457,7 @@ namespace Ayuda.Dialogs
 				{
 					DataRow dr = setting.Tables[0].NewRow();
 					dr[0] = rgcnt++;
-					dr[1] = excelDt.Rows[(int)nupNowRow.Value][dc];
+					dr[1] = excelDt.Rows[(int)nupNowRow.Value - 1][dc];
 					dr[2] = false;
 					setting.Tables[0].Rows.Add(dr);
 				}
@@ -492,6 +492,11 @@ namespace Ayuda.Dialogs
 			//「シート選択ダイアログ」を表示して選択したシート名を取得
 			SheetSelectDialog s = new SheetSelectDialog(sheetName);
 			string sheetValue = s.ShowDialog(this);
+			// キャンセルした場合は何も読み込まない
+			if(sheetValue == null){
+				conn.close();
+				return;
+			}
 			//つぎに読み込むときのためにカラムがすでにあるとき削除する
 			if(excelDt!= null){
 				excelDt.Clear();

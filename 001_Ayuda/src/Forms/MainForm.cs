@@ -222,9 +222,9 @@ namespace Ayuda.Forms {
             if (e.Data.GetDataPresent(DataFormats.FileDrop)) {
                 string[] vals = (String[])e.Data.GetData(DataFormats.FileDrop,false);
                 if (vals.Length > 0) {
-                    // Only a first file with the exact lower-case ".xls" extension is accepted.
-                    // ".XLS" and ".xlsx" are refused.
-                    if (Path.GetExtension(vals[0]).Equals(".xls")) {
+                    // Only a first file with the ".xls" extension, in any case, is accepted.
+                    // ".xlsx" is refused.
+                    if (Path.GetExtension(vals[0]).Equals(".xls", StringComparison.OrdinalIgnoreCase)) {
                         e.Effect = DragDropEffects.Copy;
                     } else {
                         e.Effect = DragDropEffects.None;

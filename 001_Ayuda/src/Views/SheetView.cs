@@ -20,6 +20,7 @@ namespace Ayuda.Views
             HideSelection = false;
             HotTracking = true;
             FullRowSelect = true;
+            BeforeSelect += new TreeViewCancelEventHandler(SheetView_BeforeSelect);
         }   //  SheetView
 
         /// <summary>

@@ -1,0 +1,127 @@
+using System.Collections;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using Ayuda.Common;
+using Ayuda.Forms;
+using Xunit;
+
+namespace Ayuda.Tests
+{
+	public class ExcelTests
+	{
+		public static readonly string Book = Path.GetFullPath("data/book.xls");
+
+		internal static void Drop(MainForm form, string path)
+		{
+			Ui.Call(form, "Form_DragDrop", form, new DragEventArgs(new DataObject(DataFormats.FileDrop, new string[] { path }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None));
+		}
+
+		internal static string Keys()
+		{
+			ArrayList keys = new ArrayList();
+			foreach (DataRow dr in Cache.FormatSet.Tables[0].Rows) { keys.Add(dr[0]); }
+			return string.Join(",", (string[])keys.ToArray(typeof(string)));
+		}
+
+		[Fact]
+		public void FileMenuReadsWorkbookIntoViews() { Ui.Run(delegate {
+			MainForm form = Ui.Open();
+			FormatBox box = (FormatBox)Ui.Field<TabControl>(form, "tbc_format").TabPages[0].Controls[0];
+			box.Text = "x $データ型";
+			Ui.WithDialogs(delegate { form.Menu.MenuItems[0].MenuItems[6].PerformClick(); },
+				delegate(Form f) { Ui.ChooseFile(f, Book); });
+			TreeNode root = Cache.SheetView.Nodes[0];
+			Assert.Equal("book.xls", root.Text);
+			Assert.Equal("Sheet1$", root.Nodes[0].Text);
+			Assert.Equal("'My Sheet$'", root.Nodes[1].Text);
+			ToolStripComboBox sheets = Ui.Field<ToolStripComboBox>(form, "tsc_sheet");
+			Assert.Equal(2, sheets.Items.Count);
+			Assert.Equal("Sheet1$", sheets.Text);
+			Assert.Equal("user_id,user_name,age,dept_code", Keys());
+			Assert.Same(Cache.FormatSet, Cache.FormatView.DataSource);
+			Assert.Equal(7, Cache.ItemView.Items.Count);
+			Assert.True(Cache.ItemView.Items.ContainsKey("$フィールド名") && Cache.ItemView.Items.ContainsKey("$初期値"));
+			box.Select(3, 1);
+			Assert.Equal(ColorTranslator.FromHtml("#FF0000").ToArgb(), box.SelectionColor.ToArgb());
+			form.Close();
+		}); }
+
+		[Fact]
+		public void DroppedWorkbookOfAnyCaseReplacesSheetsAndKeepsTabsAndFormats() { Ui.Run(delegate {
+			MainForm form = Ui.Open();
+			DragEventArgs enter = new DragEventArgs(new DataObject(DataFormats.FileDrop, new string[] { "DATA.XLS" }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None);
+			Ui.Call(form, "Form_DragEnter", form, enter);
+			Assert.Equal(DragDropEffects.Copy, enter.Effect);
+			enter = new DragEventArgs(new DataObject(DataFormats.FileDrop, new string[] { "data.xlsx" }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+			Ui.Call(form, "Form_DragEnter", form, enter);
+			Assert.Equal(DragDropEffects.None, enter.Effect);
+
+			Drop(form, Book);
+			form.AddTabPage("second");
+			Cache.FormatSet.Tables[0].Rows[0][1] = "Integer";
+			Drop(form, Path.GetFullPath("data/BOOK2.XLS"));
+			Assert.Equal("BOOK2.XLS", Cache.SheetView.Nodes[0].Text);
+			Assert.Equal(1, Cache.SheetView.Nodes[0].Nodes.Count);
+			Assert.Equal(1, Ui.Field<ToolStripComboBox>(form, "tsc_sheet").Items.Count);
+			Assert.Equal(2, Ui.Field<TabControl>(form, "tbc_format").TabPages.Count);
+			Assert.Equal("user_id,user_name,age,dept_code,created_at", Keys());
+			Assert.Equal("Integer", Cache.FormatSet.Tables[0].Rows[0][1]);
+
+			// the root node (the file) can't be selected, a sheet can
+			Cache.SheetView.SelectedNode = Cache.SheetView.Nodes[0];
+			Assert.Null(Cache.SheetView.SelectedNode);
+			Cache.SheetView.SelectedNode = Cache.SheetView.Nodes[0].Nodes[0];
+			Assert.Equal("Other$", Cache.SheetView.SelectedNode.Text);
+			form.Close();
+		}); }
+
+		[Fact]
+		public void FormatDialogReadsRowsStoresSavesAndOpensTheFormat() { Ui.Run(delegate {
+			MainForm form = Ui.Open();
+			string xml = Path.GetFullPath("format-test.xml");
+			File.Delete(xml);
+			MenuItem setting = form.Menu.MenuItems[2].MenuItems[0];
+			Ui.WithDialogs(delegate { setting.PerformClick(); }, delegate(Form dlg) {
+				// cancelling the sheet choice reads nothing
+				Ui.WithDialogs(delegate { Ui.Field<Button>(dlg, "cmd_read").PerformClick(); },
+					delegate(Form f) { Ui.ChooseFile(f, Book); },
+					delegate(Form f) { f.CancelButton.PerformClick(); });
+				Ui.WithDialogs(delegate { Ui.Field<Button>(dlg, "cmd_read").PerformClick(); },
+					delegate(Form f) { Ui.ChooseFile(f, Book); },
+					delegate(Form f) { Ui.Find<ListBox>(f).SelectedIndex = 1; ((Button)f.AcceptButton).PerformClick(); });
+				NumericUpDown nowRow = Ui.Field<NumericUpDown>(dlg, "nupNowRow");
+				DataTable rows = Ui.Field<DataSet>(dlg, "setting").Tables[0];
+				nowRow.Value = nowRow.Maximum;
+				Assert.Equal("ユーザーID", rows.Rows[2][1]);
+				nowRow.Value = 0;
+				Assert.Equal("F3", rows.Rows[2][1]);
+				nowRow.Value = 4;
+				Assert.Equal("内容", rows.Rows[2][1]);
+				for (int i = 2; i <= 4; i++) { rows.Rows[i][2] = true; }
+				Ui.Field<ComboBox>(dlg, "cbo_PrimaryKey").SelectedIndex = 3;
+				Ui.Field<NumericUpDown>(dlg, "nupStartRow").Value = 5;
+				Ui.Field<Button>(dlg, "cmd_apply").PerformClick();
+				Ui.WithDialogs(delegate { Ui.Field<Button>(dlg, "cmd_save").PerformClick(); },
+					delegate(Form f) { Ui.ChooseFile(f, xml); });
+				Ui.Field<Button>(dlg, "cmd_ok").PerformClick();
+			});
+			Assert.Equal(5, Cache.ExcelFormat.StartRow);
+			Assert.Equal("フィールド名", Cache.ExcelFormat.PrimaryColumn);
+			Assert.Equal(new object[] { 2, 3, 4 }, Cache.ExcelFormat.ColumnIndexs.ToArray());
+			Drop(form, Book);
+			Assert.Equal("user_name,age,user_id", Keys());
+
+			Cache.ExcelFormat.StartRow = 9;
+			Ui.WithDialogs(delegate { setting.PerformClick(); }, delegate(Form dlg) {
+				Ui.WithDialogs(delegate { Ui.Field<Button>(dlg, "cmd_open").PerformClick(); },
+					delegate(Form f) { Ui.ChooseFile(f, xml); });
+				Assert.Equal(5, Ui.Field<NumericUpDown>(dlg, "nupStartRow").Value);
+				dlg.Close();
+			});
+			Assert.Equal(5, Cache.ExcelFormat.StartRow);
+			form.Close();
+		}); }
+	}
+}
