@@ -95,12 +95,12 @@ namespace Crownwood.Magic.Docking
 			title.Dock = DockStyle.Fill;
 			title.ForeColor = SystemColors.ActiveCaptionText;
 			title.TextAlign = ContentAlignment.MiddleLeft;
-			Button close = new Button();
+			Label close = new Label();
 			close.Text = "x";
 			close.Dock = DockStyle.Right;
-			close.Width = 18;
-			close.FlatStyle = FlatStyle.Flat;
-			close.BackColor = SystemColors.Control;
+			close.Width = 16;
+			close.ForeColor = SystemColors.ActiveCaptionText;
+			close.TextAlign = ContentAlignment.MiddleCenter;
 			close.Click += delegate { HideContent(c); };
 			MouseEventHandler rightClick = delegate(object sender, MouseEventArgs e) {
 				if (e.Button == MouseButtons.Right && ContextMenu != null) {
