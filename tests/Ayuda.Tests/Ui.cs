@@ -42,13 +42,17 @@ namespace Ayuda.Tests
 		/// <summary>
 		/// Opens the main window. The views live in Cache for the whole process, so when the window
 		/// closes (after its own Closed handler has saved the layout) they are taken out of it
-		/// before it is disposed, for the next test's window.
+		/// before it is disposed, and its handlers leave them, for the next test's window.
 		/// </summary>
 		public static MainForm Open()
 		{
 			MainForm form = new MainForm();
 			form.Show();
-			form.Closed += delegate { Field<DockingManagerExtender.DockingManagerExtender>(form, "dmx").DockingManager.HideAllContents(); };
+			form.Closed += delegate {
+				Field<DockingManagerExtender.DockingManagerExtender>(form, "dmx").DockingManager.HideAllContents();
+				Cache.ItemView.DoubleClick -= form.itemView_DoubleClick;
+				Cache.FunctionView.DoubleClick -= form.functionView_DoubleClick;
+			};
 			return form;
 		}
 

@@ -333,9 +333,10 @@ namespace Ayuda.Forms {
                 // タブが一つしかないときは終了
                 if (tcl.TabPages.Count == 1) { return; }
                 // The same index is removed from the console tabs so the two stay paired by
-                // position.
-                this.RemoveTabPage(tcl.SelectedIndex);
-                consoleView.RemoveTabPage(tcl.SelectedIndex);
+                // position. It is taken before the removal, which moves the selection.
+                int index = tcl.SelectedIndex;
+                this.RemoveTabPage(index);
+                consoleView.RemoveTabPage(index);
             } catch (Exception ex) {
                 // エラーメッセージの表示
                 ErrorProcess(ex);
@@ -1348,8 +1349,8 @@ namespace Ayuda.Forms {
             foreach (ListViewItem item in functionView.Items) {
                 // Each function-view item's text is matched against the template with its last
                 // character dropped, so an item ending in ")" is searched for as its name plus the
-                // opening parenthesis. Only the first item found in the list is handled on each
-                // call.
+                // opening parenthesis. The first item found in the list is handled here, and the
+                // text is then run again for the other calls.
                 locStart = val.IndexOf((item.Text).Substring(0 , item.Text.Length - 1));
                 if (locStart != -1) {
                     // The class name is built from the item text with its first character and its
@@ -1367,10 +1368,14 @@ namespace Ayuda.Forms {
             // ループを抜けた
 
             if (locStart != -1) {               
-                // The closing parenthesis is the first ")" after the opening one, so a nested
-                // call's ")" ends the outer argument early. If no ")" is found, the text is
-                // returned unchanged.
-                int locEnd = val.IndexOf(")" , locClose);
+                // The closing parenthesis is the ")" that matches the opening one, so a nested
+                // call stays inside the argument. If no ")" matches, the text is returned
+                // unchanged.
+                int locEnd = -1;
+                for (int i = locClose + 1, depth = 0; i < val.Length && locEnd == -1; i++) {
+                    if (val[i] == '(') { depth++; }
+                    else if (val[i] == ')') { if (depth == 0) { locEnd = i; } else { depth--; } }
+                }
                 if (locEnd != -1) {
                     // The argument text is run through functionRun first, so an inner function
                     // call is evaluated before the outer one receives its result.
@@ -1381,9 +1386,9 @@ namespace Ayuda.Forms {
                     Console.WriteLine(fncName + "Fnc");
                     BaseFnc fnc = (BaseFnc)Activator.CreateInstance(type);
                     // String.Replace swaps every occurrence of the matched call text, not only the
-                    // one at locStart. Only one function per call is handled, so a second
-                    // different function later in the text stays unevaluated.
-                    val=val.Replace(val.Substring(locStart , locEnd - locStart + 1) , fnc.function(resultStr));
+                    // one at locStart. The result is run again, so the other calls in the text
+                    // are evaluated too.
+                    val=functionRun(val.Replace(val.Substring(locStart , locEnd - locStart + 1) , fnc.function(resultStr)));
                 } 
             }
             return val;

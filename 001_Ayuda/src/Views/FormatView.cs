@@ -167,8 +167,19 @@ namespace Ayuda.Views
 		}
 		#endregion
 
+		/// <summary>
+		/// 列の変更を表示に反映する。
+		/// (Mono の DataGridView は列の追加・削除・名前の変更を自動では反映しないため、結び付け直す)
+		/// </summary>
+		private void refreshColumns() {
+			string member = this.DataMember;
+			this.DataMember = null;
+			this.DataMember = member;
+		}
+
 		private void tsm_add_Click(object sender, EventArgs e) {
 			Cache.FormatSet.Tables[0].Columns.Add("aaa",typeof(string));
+			this.refreshColumns();
 			// After the format columns change, the item view is rebuilt so item names and
 			// highlighting follow them.
 			Cache.ItemView.SetItem();
@@ -176,11 +187,13 @@ namespace Ayuda.Views
 
 		private void tsm_delete_Click(object sender, EventArgs e) {
 			Cache.FormatSet.Tables[Const.DATATBL_NAME_FORMAT].Columns.RemoveAt(activeColumn);
+			this.refreshColumns();
 			Cache.ItemView.SetItem();
 		}
 
 		private void tsm_reName_Click(object sender, EventArgs e) {
 			Cache.FormatSet.Tables[0].Columns[activeColumn].ColumnName = "test";
+			this.refreshColumns();
 			Cache.ItemView.SetItem();
 		}
 	}

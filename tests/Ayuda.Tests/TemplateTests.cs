@@ -1,0 +1,153 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using Ayuda.Common;
+using Ayuda.Forms;
+using Xunit;
+
+namespace Ayuda.Tests
+{
+	public class TemplateTests
+	{
+		static FormatBox Template(MainForm form, int index)
+		{
+			return (FormatBox)Ui.Field<TabControl>(form, "tbc_format").TabPages[index].Controls[0];
+		}
+
+		static string Names(TabControl tabs)
+		{
+			string names = "";
+			foreach (TabPage tp in tabs.TabPages) { names += tp.Text + ";"; }
+			return names;
+		}
+
+		/// <summary>Clicks an item of the tab context menu as if it was opened on the template tabs.</summary>
+		static void TabMenu(MainForm form, int item)
+		{
+			ContextMenu menu = Ui.Field<ContextMenu>(form, "cmu_tabControl");
+			typeof(ContextMenu).GetField("src_control", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(menu, Ui.Field<TabControl>(form, "tbc_format"));
+			menu.MenuItems[item].PerformClick();
+		}
+
+		static Action<Form> Name(string name)
+		{
+			return delegate(Form f) { Ui.Find<TextBox>(f).Text = name; ((Button)f.AcceptButton).PerformClick(); };
+		}
+
+		[Fact]
+		public void TabMenuAddsRenamesAndDeletesTemplateAndConsoleTabsInPairs() { Ui.Run(delegate {
+			MainForm form = Ui.Open();
+			TabControl tabs = Ui.Field<TabControl>(form, "tbc_format");
+			string refused = null;
+			Ui.WithDialogs(delegate { TabMenu(form, 0); },
+				Name(" "), delegate(Form f) { refused = f.Text; f.Close(); }, Name("a"));
+			Assert.Equal(MessageConst.TITLE_INPUT_ERR, refused);
+			Ui.WithDialogs(delegate { TabMenu(form, 0); }, Name("b"));
+			Assert.Equal("formatter;a;b;", Names(tabs));
+			Assert.Equal("formatter;a;b;", Names(Cache.ConsoleView));
+
+			tabs.SelectedIndex = 1;
+			Ui.WithDialogs(delegate { TabMenu(form, 1); }, Name("renamed"));
+			Assert.Equal("formatter;renamed;b;", Names(Cache.ConsoleView));
+
+			tabs.SelectedIndex = 2;
+			TabMenu(form, 2);
+			Assert.Equal("formatter;renamed;", Names(tabs));
+			Assert.Equal("formatter;renamed;", Names(Cache.ConsoleView));
+			TabMenu(form, 2);
+			TabMenu(form, 2);
+			Assert.Equal("formatter;", Names(Cache.ConsoleView));
+			form.Close();
+		}); }
+
+		[Fact]
+		public void DoubleClickInsertsItemOrFunctionAtTheCaret() { Ui.Run(delegate {
+			MainForm form = Ui.Open();
+			ExcelTests.Drop(form, ExcelTests.Book);
+			FormatBox box = Template(form, 0);
+			box.Text = "ab";
+			box.Select(1, 0);
+			Cache.ItemView.Items[0].Selected = true;
+			Ui.Call(Cache.ItemView, "OnDoubleClick", EventArgs.Empty);
+			Assert.Equal("a$内容b", box.Text);
+			Assert.Equal(4, box.SelectionStart);
+			Cache.FunctionView.Items[0].Selected = true;
+			Ui.Call(Cache.FunctionView, "OnDoubleClick", EventArgs.Empty);
+			Assert.Equal("a$内容@Upper()b", box.Text);
+			Assert.Equal(12, box.SelectionStart);
+			form.Close();
+		}); }
+
+		[Fact]
+		public void ItemsAndFunctionsAreDrawnInTheirColoursWhenTheTextChanges() { Ui.Run(delegate {
+			MainForm form = Ui.Open();
+			ExcelTests.Drop(form, ExcelTests.Book);
+			FormatBox box = Template(form, 0);
+			box.Text = "x @Upper($内容)";
+			box.Refresh();
+			Application.DoEvents();
+			box.Select(0, 1);
+			Assert.Equal(Color.Black.ToArgb(), box.SelectionColor.ToArgb());
+			box.Select(3, 1);
+			Assert.Equal(Color.Blue.ToArgb(), box.SelectionColor.ToArgb());
+			box.Select(10, 1);
+			Assert.Equal(Color.Red.ToArgb(), box.SelectionColor.ToArgb());
+			form.Close();
+		}); }
+
+		[Fact]
+		public void RunWritesOneLinePerKeyRowIntoTheConsoleTabs() { Ui.Run(delegate {
+			MainForm form = Ui.Open();
+			ToolStripButton run = Ui.Field<ToolStripButton>(form, "tsb_Run");
+			Ui.WithDialogs(delegate { run.PerformClick(); });
+			ExcelTests.Drop(form, ExcelTests.Book);
+			Template(form, 0).Text = "$フィールド名 $データ型;\n";
+			form.AddTabPage("functions");
+			Cache.ConsoleView.AddTabPage("functions");
+			Template(form, 1).Text = "@Upper($フィールド名) @TitleCase(@Lower($フィールド名))\n";
+			form.AddTabPage("format");
+			Cache.ConsoleView.AddTabPage("format");
+			Template(form, 2).Text = "$フィールド名:$オブジェクト型\n";
+			Cache.FormatView.Rows[0].Cells[1].Value = "Integer";
+			string message = null;
+			Ui.WithDialogs(delegate { run.PerformClick(); }, delegate(Form f) { message = f.Text; f.Close(); });
+			Assert.Equal("完了", message);
+			Assert.Equal("user_id int;\nuser_name varchar;\nage 3;\n", Cache.ConsoleView.TabPages[0].Controls[0].Text);
+			Assert.Equal("USER_ID User_Id\nUSER_NAME User_Name\nAGE Age\n", Cache.ConsoleView.TabPages[1].Controls[0].Text);
+			Assert.Equal("user_id:Integer\nuser_name:\nage:\n", Cache.ConsoleView.TabPages[2].Controls[0].Text);
+			form.Close();
+		}); }
+
+		[Fact]
+		public void FormatViewMenuChangesColumnsAndTheItemViewFollows() { Ui.Run(delegate {
+			MainForm form = Ui.Open();
+			ExcelTests.Drop(form, ExcelTests.Book);
+			DataGridView view = Cache.FormatView;
+			ContextMenuStrip menu = Ui.Field<ContextMenuStrip>(view, "cms_dataGrid");
+			menu.Items[0].PerformClick();
+			Assert.True(Cache.ItemView.Items.ContainsKey("$aaa"));
+			Rectangle header = view.GetCellDisplayRectangle(5, -1, false);
+			Ui.Call(view, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, header.X + 5, header.Y + 5, 0));
+			menu.Items[2].PerformClick();
+			Assert.Equal("test", Cache.FormatSet.Tables[0].Columns[5].ColumnName);
+			Assert.Equal("test", view.Columns[5].HeaderText);
+			Assert.True(Cache.ItemView.Items.ContainsKey("$test") && !Cache.ItemView.Items.ContainsKey("$aaa"));
+			menu.Items[1].PerformClick();
+			Assert.Equal(5, Cache.FormatSet.Tables[0].Columns.Count);
+			Assert.Equal(5, view.Columns.Count);
+			Assert.False(Cache.ItemView.Items.ContainsKey("$test"));
+			form.Close();
+		}); }
+
+		[Fact]
+		public void FunctionCallsAreEvaluatedInnermostFirstAndEachOne() { Ui.Run(delegate {
+			MainForm form = Ui.Open();
+			Assert.Equal("ABC", Ui.Call(form, "functionRun", "@Upper(@Lower(AbC))"));
+			Assert.Equal("A b C D", Ui.Call(form, "functionRun", "@Upper(a) @Lower(B) @TitleCase(c d)"));
+			Assert.Equal("(A)B", Ui.Call(form, "functionRun", "@Upper((a)b)"));
+			Assert.Equal("@Upper(a", Ui.Call(form, "functionRun", "@Upper(a"));
+			form.Close();
+		}); }
+	}
+}
