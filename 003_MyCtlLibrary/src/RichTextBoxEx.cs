@@ -1,3 +1,6 @@
+using System.Collections;
+using System.Drawing;
+using System.Text;
 using System.Windows.Forms;
 
 namespace MyCtlLibrary
@@ -20,6 +23,55 @@ namespace MyCtlLibrary
 				this.Select(pos, str.Length);
 			}
 			return pos;
+		}
+
+		/// <summary>
+		/// 文字列と文字色をRTFで取得・設定する。
+		/// (Mono の RichTextBox.Rtf は日本語や \ { } を正しく書き出さないため、取得時はここで書き出す)
+		/// </summary>
+		public new string Rtf
+		{
+			get
+			{
+				ArrayList colors = new ArrayList();
+				StringBuilder body = new StringBuilder();
+				int start = this.SelectionStart;
+				int length = this.SelectionLength;
+				int current = -1;
+				string text = this.Text;
+				for (int i = 0; i < text.Length; i++)
+				{
+					this.Select(i, 1);
+					int index = colors.IndexOf(this.SelectionColor);
+					if (index == -1)
+					{
+						index = colors.Count;
+						colors.Add(this.SelectionColor);
+					}
+					if (index != current)
+					{
+						body.Append("\\cf" + (index + 1) + " ");
+						current = index;
+					}
+					char c = text[i];
+					if (c == '\\' || c == '{' || c == '}') { body.Append('\\').Append(c); }
+					else if (c == '\n') { body.Append("\\par\n"); }
+					else if (c == '\t') { body.Append("\\tab "); }
+					else if (c > 127) { body.Append("\\u" + (short)c + "?"); }
+					else { body.Append(c); }
+				}
+				this.Select(start, length);
+				StringBuilder rtf = new StringBuilder("{\\rtf1\\ansi\\deff0{\\fonttbl{\\f0 " + this.Font.Name + ";}}{\\colortbl;");
+				foreach (Color color in colors)
+				{
+					rtf.Append("\\red" + color.R + "\\green" + color.G + "\\blue" + color.B + ";");
+				}
+				return rtf.Append("}\\f0 ").Append(body).Append("}").ToString();
+			}
+			set
+			{
+				base.Rtf = value;
+			}
 		}
 
 		/// <summary>
