@@ -66,5 +66,88 @@ namespace Ayuda.Tests
 			Assert.Equal(second, Console(1));
 			form.Close();
 		}); }
+
+		[Fact]
+		public void SaveAsksForANameOnceAndSaveAsWritesAnotherFile() { Ui.Run(delegate {
+			string first = Path.GetFullPath("save-test.aya"), second = Path.GetFullPath("save-as-test.aya");
+			File.Delete(first);
+			File.Delete(second);
+			MainForm form = Ui.Open();
+			Ui.Field<TabControl>(form, "tbc_format").TabPages[0].Controls[0].Text = "one";
+			Menu(form, 0, 3, first);
+			Ui.Field<TabControl>(form, "tbc_format").TabPages[0].Controls[0].Text = "two";
+			Menu(form, 0, 3);
+			Menu(form, 0, 4, second);
+			form.Close();
+			foreach (string file in new string[] { first, second }) {
+				Ayuda.Items.ProfileItem profile = new Ayuda.Items.ProfileItem();
+				profile.load(file);
+				Assert.Equal("formatter", profile.TabNames[0]);
+				Assert.Contains("two", (string)profile.Formatters[0]);
+				Assert.Contains("Title=\"console\"", profile.WindowXml);
+				Assert.Contains("<Width>", profile.MainFormXml);
+				Ayuda.Items.ExcelFormatItem format = new Ayuda.Items.ExcelFormatItem();
+				format.loadXml(profile.ExcelFormatItemXml);
+				Assert.Equal("フィールド名", format.PrimaryColumn);
+			}
+		}); }
+
+		[Fact]
+		public void NewClearsTheWindowBackToOneTemplate() { Ui.Run(delegate {
+			MainForm form = Ui.Open();
+			ExcelTests.Drop(form, ExcelTests.Book);
+			form.AddTabPage("second");
+			Cache.ConsoleView.AddTabPage("second");
+			Cache.ExcelFormat.StartRow = 7;
+			form.Menu.MenuItems[0].MenuItems[0].PerformClick();
+			Assert.Equal(1, Ui.Field<TabControl>(form, "tbc_format").TabPages.Count);
+			Assert.Equal("formatter", Cache.ConsoleView.TabPages[0].Text);
+			Assert.Equal(1, Cache.ConsoleView.TabPages.Count);
+			Assert.Empty(Cache.SheetView.Nodes);
+			Assert.Empty(Ui.Field<ToolStripComboBox>(form, "tsc_sheet").Items);
+			Assert.Empty(Cache.ItemView.Items);
+			Assert.Equal(4, Cache.ExcelFormat.StartRow);
+			form.Close();
+		}); }
+
+		[Fact]
+		public void ViewMenuShortcutsAndCloseButtonsShowAndHideViewsWithCheckMarks() { Ui.Run(delegate {
+			MainForm form = Ui.Open();
+			MenuItem view = form.Menu.MenuItems[1];
+			view.MenuItems[7].PerformClick();
+			for (int i = 0; i < 5; i++) { Assert.False(view.MenuItems[i].Checked); }
+			Assert.Null(Cache.ItemView.Parent);
+			view.MenuItems[0].PerformClick();
+			Assert.True(view.MenuItems[0].Checked);
+			Assert.NotNull(Cache.ItemView.Parent);
+			Message msg = new Message();
+			Ui.Call(form, "ProcessCmdKey", msg, Keys.Control | Keys.Shift | Keys.O);
+			Assert.True(view.MenuItems[4].Checked);
+			Control caption = Cache.ConsoleView.Parent.Controls[1];
+			Ui.Call(caption.Controls[1], "OnClick", System.EventArgs.Empty);
+			Assert.False(view.MenuItems[4].Checked);
+			Assert.Null(Cache.ConsoleView.Parent);
+			view.MenuItems[6].PerformClick();
+			for (int i = 0; i < 5; i++) { Assert.True(view.MenuItems[i].Checked); }
+			form.Close();
+		}); }
+
+		[Fact]
+		public void LayoutAndPlaceComeBackAfterRestartAndABrokenLayoutShowsAll() { Ui.Run(delegate {
+			MainForm form = Ui.Open();
+			form.Menu.MenuItems[1].MenuItems[6].PerformClick();
+			Ui.Call(Cache.FunctionView.Parent.Controls[1].Controls[1], "OnClick", System.EventArgs.Empty);
+			form.Bounds = new Rectangle(50, 60, 640, 480);
+			form.Close();
+			form = Ui.Open();
+			Assert.False(form.Menu.MenuItems[1].MenuItems[1].Checked);
+			Assert.True(form.Menu.MenuItems[1].MenuItems[0].Checked);
+			Assert.Equal(new Rectangle(50, 60, 640, 480), form.Bounds);
+			form.Close();
+			File.WriteAllText("config/window.xml", "<broken");
+			form = Ui.Open();
+			for (int i = 0; i < 5; i++) { Assert.True(form.Menu.MenuItems[1].MenuItems[i].Checked); }
+			form.Close();
+		}); }
 	}
 }
