@@ -52,13 +52,12 @@ namespace Ayuda.Common
 				Console.WriteLine("change");
 				Console.WriteLine(suspendColor);
 				// Recolouring runs on each paint; when a text change or focus enter flagged it,
-				// the paint is swallowed once and the flag is cleared so the next paint is passed
-				// through.
+				// the flag is cleared and the paint, passed through, shows the new colours. (A
+				// swallowed paint is never sent again under Mono, and the box would stay blank.)
 				this.changeColor();
 				if (suspendColor) {
 					Console.WriteLine("return");
 					this.ResumeColor();
-					return;
 				}
 				Console.WriteLine(suspendColor);
 				Console.WriteLine(" ");
