@@ -9,6 +9,7 @@ namespace Ayuda.Tests
 	{
 		[Fact]
 		public void MainWindowOpensWithViewsDockedAndChecked() { Ui.Run(delegate {
+			if (Directory.Exists("config")) { Directory.Delete("config", true); }
 			MainForm form = Ui.Open();
 			Assert.Equal("Ayuda", form.Text);
 			TabControl tabs = Ui.Field<TabControl>(form, "tbc_format");
