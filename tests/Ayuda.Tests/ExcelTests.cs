@@ -25,6 +25,37 @@ namespace Ayuda.Tests
 			return string.Join(",", (string[])keys.ToArray(typeof(string)));
 		}
 
+		/// <summary>Clicks the 使用する box of a row twice, as a user does: the first click selects the cell, the second changes it.</summary>
+		static void Tick(DataGrid grid, int row)
+		{
+			Rectangle cell = grid.GetCellBounds(row, 2);
+			MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
+			for (int i = 0; i < 2; i++) { Ui.Call(grid, "OnMouseDown", click); Ui.Call(grid, "OnMouseUp", click); }
+		}
+
+		/// <summary>Clicks a button of the dialog: it takes the focus, which ends the grid's edit, then acts.</summary>
+		static void Press(Form dlg, string name)
+		{
+			Button button = Ui.Field<Button>(dlg, name);
+			button.Focus();
+			button.PerformClick();
+		}
+
+		/// <summary>Whether the spinner draws its number where it can be seen (left of its arrows).</summary>
+		static bool Shows(NumericUpDown spinner, string text)
+		{
+			Assert.Equal(text, spinner.Text);
+			spinner.Refresh();
+			using (Bitmap shot = new Bitmap(spinner.Width, spinner.Height))
+			using (Graphics g = Graphics.FromImage(shot)) {
+				g.CopyFromScreen(spinner.PointToScreen(Point.Empty), Point.Empty, spinner.Size);
+				for (int x = 2; x < spinner.Width - 20; x++) {
+					for (int y = 2; y < spinner.Height - 2; y++) { if (shot.GetPixel(x, y).GetBrightness() < 0.3) { return true; } }
+				}
+			}
+			return false;
+		}
+
 		[Fact]
 		public void FileMenuReadsWorkbookIntoViews() { Ui.Run(delegate {
 			MainForm form = Ui.Open();
@@ -93,16 +124,20 @@ namespace Ayuda.Tests
 					delegate(Form f) { Ui.Find<ListBox>(f).SelectedIndex = 1; ((Button)f.AcceptButton).PerformClick(); });
 				NumericUpDown nowRow = Ui.Field<NumericUpDown>(dlg, "nupNowRow");
 				DataTable rows = Ui.Field<DataSet>(dlg, "setting").Tables[0];
+				DataGrid grid = Ui.Field<DataGrid>(dlg, "dgd_setting");
 				nowRow.Value = nowRow.Maximum;
 				Assert.Equal("ユーザーID", rows.Rows[2][1]);
 				nowRow.Value = 0;
 				Assert.Equal("F3", rows.Rows[2][1]);
-				nowRow.Value = 4;
+				for (int i = 0; i < 4; i++) { nowRow.UpButton(); }
 				Assert.Equal("内容", rows.Rows[2][1]);
-				for (int i = 2; i <= 4; i++) { rows.Rows[i][2] = true; }
+				Assert.True(Shows(nowRow, "4"));
+				for (int i = 2; i <= 4; i++) { Tick(grid, i); }
 				Ui.Field<ComboBox>(dlg, "cbo_PrimaryKey").SelectedIndex = 3;
-				Ui.Field<NumericUpDown>(dlg, "nupStartRow").Value = 5;
-				Ui.Field<Button>(dlg, "cmd_apply").PerformClick();
+				NumericUpDown startRow = Ui.Field<NumericUpDown>(dlg, "nupStartRow");
+				startRow.UpButton();
+				Assert.True(Shows(startRow, "5"));
+				Press(dlg, "cmd_apply");
 				Ui.WithDialogs(delegate { Ui.Field<Button>(dlg, "cmd_save").PerformClick(); },
 					delegate(Form f) { Ui.ChooseFile(f, xml); });
 				Ui.Field<Button>(dlg, "cmd_ok").PerformClick();
@@ -118,9 +153,11 @@ namespace Ayuda.Tests
 				Ui.WithDialogs(delegate { Ui.Field<Button>(dlg, "cmd_open").PerformClick(); },
 					delegate(Form f) { Ui.ChooseFile(f, xml); });
 				Assert.Equal(5, Ui.Field<NumericUpDown>(dlg, "nupStartRow").Value);
-				dlg.Close();
+				Tick(Ui.Field<DataGrid>(dlg, "dgd_setting"), 4);
+				Press(dlg, "cmd_ok");
 			});
 			Assert.Equal(5, Cache.ExcelFormat.StartRow);
+			Assert.Equal(new object[] { 2, 3 }, Cache.ExcelFormat.ColumnIndexs.ToArray());
 			form.Close();
 		}); }
 	}

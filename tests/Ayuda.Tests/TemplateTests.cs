@@ -62,6 +62,25 @@ namespace Ayuda.Tests
 		}); }
 
 		[Fact]
+		public void DeletingTheSelectedTabShowsTheNextTemplateAndRunWritesToItsConsoleTab() { Ui.Run(delegate {
+			MainForm form = Ui.Open();
+			ExcelTests.Drop(form, ExcelTests.Book);
+			TabControl tabs = Ui.Field<TabControl>(form, "tbc_format");
+			Ui.WithDialogs(delegate { TabMenu(form, 0); }, Name("detail"));
+			tabs.SelectedIndex = 1;
+			Template(form, 1).Text = "$フィールド名\n";
+			tabs.SelectedIndex = 0;
+			Cache.ConsoleView.SelectedIndex = 0;
+			TabMenu(form, 2);
+			Assert.Equal("detail;", Names(tabs));
+			Assert.True(Template(form, 0).Visible);
+			Assert.True(Cache.ConsoleView.TabPages[0].Controls[0].Visible);
+			Ui.WithDialogs(delegate { Ui.Field<ToolStripButton>(form, "tsb_Run").PerformClick(); }, delegate(Form f) { f.Close(); });
+			Assert.Equal("user_id\nuser_name\nage\n", Cache.ConsoleView.TabPages[0].Controls[0].Text);
+			form.Close();
+		}); }
+
+		[Fact]
 		public void DoubleClickInsertsItemOrFunctionAtTheCaret() { Ui.Run(delegate {
 			MainForm form = Ui.Open();
 			ExcelTests.Drop(form, ExcelTests.Book);

@@ -126,7 +126,6 @@ namespace Ayuda.Dialogs
 			this.nupStartRow.Name = "nupStartRow";
 			this.nupStartRow.Size = new System.Drawing.Size(75, 19);
 			this.nupStartRow.TabIndex = 5;
-			this.nupStartRow.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.nupStartRow.Value = new decimal(new int[] {
 															   1,
 															   0,
@@ -224,7 +223,6 @@ namespace Ayuda.Dialogs
 			this.nupNowRow.Name = "nupNowRow";
 			this.nupNowRow.Size = new System.Drawing.Size(50, 19);
 			this.nupNowRow.TabIndex = 9;
-			this.nupNowRow.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.nupNowRow.ValueChanged += new System.EventHandler(this.nupNowRow_ValueChanged);
 			// 
 			// dgd_setting
@@ -436,6 +434,7 @@ namespace Ayuda.Dialogs
 		private void nupNowRow_ValueChanged(object sender, System.EventArgs e)
 		{
 			// テーブルから行だけクリア
+			setAllowNew(true);
 			setting.Tables[0].Rows.Clear();
 			int rgcnt = 0;
 			if(nupNowRow.Value == 0)
@@ -463,12 +462,22 @@ namespace Ayuda.Dialogs
 				}
 
 			}
+			setAllowNew(false);
 
 			cbo_PrimaryKey.DataSource		= setting.Tables[0];
 			cbo_PrimaryKey.DisplayMember	= setting.Tables[0].Columns[1].Caption;
 			cbo_PrimaryKey.ValueMember		= setting.Tables[0].Columns[0].Caption;
 
 
+		}
+
+		/// <summary>
+		/// グリッドのビューの行追加の可否を設定する<br></br>
+		/// 行を入れ替える間は追加可にする(不可のまま入れ替えると Mono のグリッドがクリックを受け付けなくなるため)
+		/// </summary>
+		private void setAllowNew(bool allowNew)
+		{
+			((DataView)((CurrencyManager)BindingContext[setting, setting.Tables[0].TableName]).List).AllowNew = allowNew;
 		}
 
 		/// <summary>
@@ -520,6 +529,7 @@ namespace Ayuda.Dialogs
 			int maxNo =(int)Cache.ExcelFormat.ColumnIndexs[Cache.ExcelFormat.ColumnIndexs.Count - 1];
 			
 			// テーブルから行だけクリア
+			setAllowNew(true);
 			setting.Tables[0].Rows.Clear();
 
 			int index=0;
@@ -542,6 +552,7 @@ namespace Ayuda.Dialogs
 
 				setting.Tables[0].Rows.Add(dr);		
 			}
+			setAllowNew(false);
 
 			// 取得開始行をキャッシュから
 			nupStartRow.Value = Cache.ExcelFormat.StartRow;
