@@ -75,6 +75,20 @@ namespace MyCtlLibrary
 		}
 
 		/// <summary>
+		/// クリックした位置にキャレットを置く。
+		/// (Mono では色分けで行末に空の書式が残ると、行末の右のクリックでキャレットが改行の後ろに置かれ、入力が次の行へ行くため、改行の前に戻す)
+		/// </summary>
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			base.OnMouseDown(e);
+			int index = this.SelectionStart;
+			if (this.SelectionLength == 0 && index > 0 && this.Text[index - 1] == '\n' && e.Y < this.GetPositionFromCharIndex(index).Y)
+			{
+				this.Select(index - 1, 0);
+			}
+		}
+
+		/// <summary>
 		/// 選択中の文字列を指定した文字列で置き換える。
 		/// キャレットは挿入した文字列の先頭に置く。
 		/// </summary>

@@ -150,14 +150,23 @@ namespace Ayuda.Tests
 
 			Cache.ExcelFormat.StartRow = 9;
 			Ui.WithDialogs(delegate { setting.PerformClick(); }, delegate(Form dlg) {
+				// 開く after a workbook row was shown brings the saved columns, not the workbook's
+				Ui.WithDialogs(delegate { Ui.Field<Button>(dlg, "cmd_read").PerformClick(); },
+					delegate(Form f) { Ui.ChooseFile(f, Book); },
+					delegate(Form f) { Ui.Find<ListBox>(f).SelectedIndex = 1; ((Button)f.AcceptButton).PerformClick(); });
+				Ui.Field<NumericUpDown>(dlg, "nupNowRow").UpButton();
 				Ui.WithDialogs(delegate { Ui.Field<Button>(dlg, "cmd_open").PerformClick(); },
 					delegate(Form f) { Ui.ChooseFile(f, xml); });
+				DataTable rows = Ui.Field<DataSet>(dlg, "setting").Tables[0];
+				Assert.Equal("内容", rows.Rows[2][1]);
+				Assert.Equal(true, rows.Rows[4][2]);
 				Assert.Equal(5, Ui.Field<NumericUpDown>(dlg, "nupStartRow").Value);
 				Tick(Ui.Field<DataGrid>(dlg, "dgd_setting"), 4);
 				Press(dlg, "cmd_ok");
 			});
 			Assert.Equal(5, Cache.ExcelFormat.StartRow);
 			Assert.Equal(new object[] { 2, 3 }, Cache.ExcelFormat.ColumnIndexs.ToArray());
+			Ui.WithDialogs(delegate { setting.PerformClick(); }, delegate(Form dlg) { Press(dlg, "cmd_cancel"); });
 			form.Close();
 		}); }
 	}

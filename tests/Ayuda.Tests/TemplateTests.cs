@@ -80,8 +80,26 @@ namespace Ayuda.Tests
 			form.Close();
 		}); }
 
+		/// <summary>Types into the box as the keyboard does: a key message for each character, each followed by the paint that recolours the text.</summary>
+		static void Type(FormatBox box, string text)
+		{
+			foreach (char c in text) {
+				Ui.Call(box, "WndProc", Message.Create(box.Handle, 0x0102, (IntPtr)(c == '\n' ? '\r' : c), IntPtr.Zero));
+				box.Refresh();
+				Application.DoEvents();
+			}
+		}
+
+		/// <summary>Clicks the box with the mouse at a point.</summary>
+		static void Click(FormatBox box, int x, int y)
+		{
+			IntPtr at = (IntPtr)((y << 16) | x);
+			Ui.Call(box, "WndProc", Message.Create(box.Handle, 0x0201, (IntPtr)1, at));
+			Ui.Call(box, "WndProc", Message.Create(box.Handle, 0x0202, IntPtr.Zero, at));
+		}
+
 		[Fact]
-		public void DoubleClickInsertsItemOrFunctionAtTheCaret() { Ui.Run(delegate {
+		public void DoubleClickInsertsItemOrFunctionAtTheCaretAndTypingGoesWhereTheCaretIs() { Ui.Run(delegate {
 			MainForm form = Ui.Open();
 			ExcelTests.Drop(form, ExcelTests.Book);
 			FormatBox box = Template(form, 0);
@@ -95,6 +113,26 @@ namespace Ayuda.Tests
 			Ui.Call(Cache.FunctionView, "OnDoubleClick", EventArgs.Empty);
 			Assert.Equal("a$内容@Upper()b", box.Text);
 			Assert.Equal(12, box.SelectionStart);
+
+			form.Size = new Size(1000, 700);
+			box.Text = "";
+			Type(box, "@Upper(");
+			Cache.ItemView.Items[Cache.ItemView.Items.IndexOfKey("$フィールド名")].Selected = true;
+			Ui.Call(Cache.ItemView, "OnDoubleClick", EventArgs.Empty);
+			Type(box, ") end\nline2");
+			// right of each line's end
+			Point end1 = box.GetPositionFromCharIndex(box.GetFirstCharIndexFromLine(1) - 1);
+			Click(box, end1.X + 20, end1.Y + 3);
+			Type(box, "XY");
+			Point end2 = box.GetPositionFromCharIndex(box.TextLength - 1);
+			Click(box, end2.X + 20, end2.Y + 3);
+			Type(box, "!");
+			Point middle = box.GetPositionFromCharIndex(box.GetFirstCharIndexFromLine(1) + 1);
+			Click(box, middle.X, middle.Y + 3);
+			Type(box, "-");
+			Assert.Equal("@Upper($フィールド名) endXY\nl-ine2!", box.Text);
+			Ui.WithDialogs(delegate { Ui.Field<ToolStripButton>(form, "tsb_Run").PerformClick(); }, delegate(Form f) { f.Close(); });
+			Assert.Equal("USER_ID endXY\nl-ine2!USER_NAME endXY\nl-ine2!AGE endXY\nl-ine2!", Cache.ConsoleView.TabPages[0].Controls[0].Text);
 			form.Close();
 		}); }
 

@@ -527,6 +527,8 @@ namespace Ayuda.Dialogs
 		private void readExcelFormat()
 		{
 			int maxNo =(int)Cache.ExcelFormat.ColumnIndexs[Cache.ExcelFormat.ColumnIndexs.Count - 1];
+			// 行を入れる前に戻す(戻すと ValueChanged が Excel の行で入れ替えるため)
+			nupNowRow.Value = 0;
 			
 			// テーブルから行だけクリア
 			setAllowNew(true);
@@ -556,7 +558,6 @@ namespace Ayuda.Dialogs
 
 			// 取得開始行をキャッシュから
 			nupStartRow.Value = Cache.ExcelFormat.StartRow;
-			nupNowRow.Value = 0;
 			nupNowRow.Minimum = 0;
 			nupNowRow.Maximum = 0;
 		
