@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Drawing;
 using System.Text;
@@ -75,16 +76,48 @@ namespace MyCtlLibrary
 		}
 
 		/// <summary>
-		/// クリックした位置にキャレットを置く。
-		/// (Mono では色分けで行末に空の書式が残ると、行末の右のクリックでキャレットが改行の後ろに置かれ、入力が次の行へ行くため、改行の前に戻す)
+		/// クリックした位置にキャレットを置き、入力を受け付ける。
+		/// (Mono ではダイアログを閉じた後のクリックでは入力を受け付けないため、フォーカスを置き直す。
+		/// 色分けで行末に空の書式が残ると、行末の右のクリックでキャレットが改行の後ろに置かれ、入力が次の行へ行くため、改行の前に戻す)
 		/// </summary>
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
+			this.Focus();
 			base.OnMouseDown(e);
 			int index = this.SelectionStart;
 			if (this.SelectionLength == 0 && index > 0 && this.Text[index - 1] == '\n' && e.Y < this.GetPositionFromCharIndex(index).Y)
 			{
 				this.Select(index - 1, 0);
+			}
+		}
+
+		/// <summary>
+		/// 上下キーとページキーでキャレットを移動する。
+		/// (Mono では色分けで行末に空の書式が残ると、上下キーでもキャレットが移動先の行の改行の後ろに置かれ、入力が次の行へ行くため、改行の前に戻す。
+		/// ページキーは選択位置を動かさずにキャレットを改行の後ろに置くことがあるため、1 ページ分の上下キーとして移動する)
+		/// </summary>
+		protected override void WndProc(ref Message m)
+		{
+			Keys key = m.Msg == 0x0100 && Control.ModifierKeys == Keys.None ? (Keys)m.WParam.ToInt32() : Keys.None;
+			if (key == Keys.PageUp || key == Keys.PageDown)
+			{
+				for (int i = 0; i < this.ClientSize.Height / this.Font.Height; i++)
+				{
+					Message lineKey = Message.Create(m.HWnd, m.Msg, (IntPtr)(key == Keys.PageUp ? Keys.Up : Keys.Down), m.LParam);
+					this.WndProc(ref lineKey);
+				}
+				return;
+			}
+			int line = -1;
+			if (key == Keys.Up || key == Keys.Down)
+			{
+				// キーで移る先の行
+				line = this.GetLineFromCharIndex(this.SelectionStart) + (key == Keys.Up ? -1 : 1);
+			}
+			base.WndProc(ref m);
+			if (line != -1 && this.SelectionLength == 0 && this.SelectionStart > 0 && this.Text[this.SelectionStart - 1] == '\n' && this.GetLineFromCharIndex(this.SelectionStart) == line + 1)
+			{
+				this.Select(this.SelectionStart - 1, 0);
 			}
 		}
 

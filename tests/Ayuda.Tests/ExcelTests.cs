@@ -56,6 +56,21 @@ namespace Ayuda.Tests
 			return false;
 		}
 
+		/// <summary>Whether the screen shows a tick in the 使用する box of a row.</summary>
+		static bool Ticked(DataGrid grid, int row)
+		{
+			Rectangle cell = grid.GetCellBounds(row, 2);
+			grid.Refresh();
+			using (Bitmap shot = new Bitmap(cell.Width, cell.Height))
+			using (Graphics g = Graphics.FromImage(shot)) {
+				g.CopyFromScreen(grid.PointToScreen(cell.Location), Point.Empty, cell.Size);
+				for (int x = 0; x < cell.Width; x++) {
+					for (int y = 0; y < cell.Height; y++) { if (shot.GetPixel(x, y).GetBrightness() < 0.15) { return true; } }
+				}
+			}
+			return false;
+		}
+
 		[Fact]
 		public void FileMenuReadsWorkbookIntoViews() { Ui.Run(delegate {
 			MainForm form = Ui.Open();
@@ -155,13 +170,19 @@ namespace Ayuda.Tests
 					delegate(Form f) { Ui.ChooseFile(f, Book); },
 					delegate(Form f) { Ui.Find<ListBox>(f).SelectedIndex = 1; ((Button)f.AcceptButton).PerformClick(); });
 				Ui.Field<NumericUpDown>(dlg, "nupNowRow").UpButton();
-				Ui.WithDialogs(delegate { Ui.Field<Button>(dlg, "cmd_open").PerformClick(); },
-					delegate(Form f) { Ui.ChooseFile(f, xml); });
+				// a box ticked before 開く shows the opened format's value after it
+				DataGrid grid = Ui.Field<DataGrid>(dlg, "dgd_setting");
+				Tick(grid, 1);
+				Button open = Ui.Field<Button>(dlg, "cmd_open");
+				open.Focus();
+				Ui.WithDialogs(delegate { open.PerformClick(); }, delegate(Form f) { Ui.ChooseFile(f, xml); });
+				Assert.False(Ticked(grid, 1));
+				Assert.True(Ticked(grid, 2));
 				DataTable rows = Ui.Field<DataSet>(dlg, "setting").Tables[0];
 				Assert.Equal("内容", rows.Rows[2][1]);
 				Assert.Equal(true, rows.Rows[4][2]);
 				Assert.Equal(5, Ui.Field<NumericUpDown>(dlg, "nupStartRow").Value);
-				Tick(Ui.Field<DataGrid>(dlg, "dgd_setting"), 4);
+				Tick(grid, 4);
 				Press(dlg, "cmd_ok");
 			});
 			Assert.Equal(5, Cache.ExcelFormat.StartRow);

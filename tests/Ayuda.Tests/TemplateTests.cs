@@ -98,6 +98,12 @@ namespace Ayuda.Tests
 			Ui.Call(box, "WndProc", Message.Create(box.Handle, 0x0202, IntPtr.Zero, at));
 		}
 
+		/// <summary>Presses a key in the box, as the keyboard does.</summary>
+		static void Key(FormatBox box, Keys key)
+		{
+			Ui.Call(box, "WndProc", Message.Create(box.Handle, 0x0100, (IntPtr)(int)key, IntPtr.Zero));
+		}
+
 		[Fact]
 		public void DoubleClickInsertsItemOrFunctionAtTheCaretAndTypingGoesWhereTheCaretIs() { Ui.Run(delegate {
 			MainForm form = Ui.Open();
@@ -131,8 +137,26 @@ namespace Ayuda.Tests
 			Click(box, middle.X, middle.Y + 3);
 			Type(box, "-");
 			Assert.Equal("@Upper($フィールド名) endXY\nl-ine2!", box.Text);
+			Point end3 = box.GetPositionFromCharIndex(box.TextLength - 1);
+			Click(box, end3.X + 20, end3.Y + 3);
+			Type(box, " is a longer line and more more text\nlast\nend");
+			// Up and Down onto a shorter line
+			Point longer = box.GetPositionFromCharIndex(box.GetFirstCharIndexFromLine(2) - 1);
+			Click(box, longer.X + 20, longer.Y + 3);
+			Key(box, Keys.Up);
+			Type(box, "U");
+			Key(box, Keys.Down);
+			Key(box, Keys.End);
+			Key(box, Keys.Down);
+			Type(box, "V");
+			Assert.Equal("@Upper($フィールド名) endXYU\nl-ine2! is a longer line and more more text\nlastV\nend", box.Text);
+			Key(box, Keys.PageUp);
+			Assert.Equal(0, box.GetLineFromCharIndex(box.SelectionStart));
 			Ui.WithDialogs(delegate { Ui.Field<ToolStripButton>(form, "tsb_Run").PerformClick(); }, delegate(Form f) { f.Close(); });
-			Assert.Equal("USER_ID endXY\nl-ine2!USER_NAME endXY\nl-ine2!AGE endXY\nl-ine2!", Cache.ConsoleView.TabPages[0].Controls[0].Text);
+			Assert.Equal("USER_ID endXYU\nl-ine2! is a longer line and more more text\nlastV\nendUSER_NAME endXYU\nl-ine2! is a longer line and more more text\nlastV\nendAGE endXYU\nl-ine2! is a longer line and more more text\nlastV\nend", Cache.ConsoleView.TabPages[0].Controls[0].Text);
+			// after the dialog a click gives the box the keyboard again
+			Click(box, longer.X, longer.Y + 3);
+			Assert.True(box.Focused);
 			form.Close();
 		}); }
 

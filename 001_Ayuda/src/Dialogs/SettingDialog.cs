@@ -403,6 +403,8 @@ namespace Ayuda.Dialogs
 			if(ofd.ShowDialog(this) == DialogResult.OK)
 			{
 				Cache.ExcelFormat.load(ofd.FileName);
+				// 先頭のセルに移ってから行を入れ替える(Mono のグリッドは入れ替えた後も選択中のセルに前の値を表示するため)
+				dgd_setting.CurrentCell = new DataGridCell(0, 0);
 				readExcelFormat();
 			}
 		}
