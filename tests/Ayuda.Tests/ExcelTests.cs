@@ -41,34 +41,31 @@ namespace Ayuda.Tests
 			button.PerformClick();
 		}
 
-		/// <summary>Whether the spinner draws its number where it can be seen (left of its arrows).</summary>
-		static bool Shows(NumericUpDown spinner, string text)
+		/// <summary>Whether the screen shows a pixel darker than the given brightness in an area of a control.</summary>
+		static bool Dark(Control control, Rectangle area, float below)
 		{
-			Assert.Equal(text, spinner.Text);
-			spinner.Refresh();
-			using (Bitmap shot = new Bitmap(spinner.Width, spinner.Height))
+			control.Refresh();
+			using (Bitmap shot = new Bitmap(area.Width, area.Height))
 			using (Graphics g = Graphics.FromImage(shot)) {
-				g.CopyFromScreen(spinner.PointToScreen(Point.Empty), Point.Empty, spinner.Size);
-				for (int x = 2; x < spinner.Width - 20; x++) {
-					for (int y = 2; y < spinner.Height - 2; y++) { if (shot.GetPixel(x, y).GetBrightness() < 0.3) { return true; } }
+				g.CopyFromScreen(control.PointToScreen(area.Location), Point.Empty, area.Size);
+				for (int x = 0; x < area.Width; x++) {
+					for (int y = 0; y < area.Height; y++) { if (shot.GetPixel(x, y).GetBrightness() < below) { return true; } }
 				}
 			}
 			return false;
 		}
 
+		/// <summary>Whether the spinner draws its number where it can be seen (left of its arrows).</summary>
+		static bool Shows(NumericUpDown spinner, string text)
+		{
+			Assert.Equal(text, spinner.Text);
+			return Dark(spinner, new Rectangle(2, 2, spinner.Width - 22, spinner.Height - 4), 0.3f);
+		}
+
 		/// <summary>Whether the screen shows a tick in the 使用する box of a row.</summary>
 		static bool Ticked(DataGrid grid, int row)
 		{
-			Rectangle cell = grid.GetCellBounds(row, 2);
-			grid.Refresh();
-			using (Bitmap shot = new Bitmap(cell.Width, cell.Height))
-			using (Graphics g = Graphics.FromImage(shot)) {
-				g.CopyFromScreen(grid.PointToScreen(cell.Location), Point.Empty, cell.Size);
-				for (int x = 0; x < cell.Width; x++) {
-					for (int y = 0; y < cell.Height; y++) { if (shot.GetPixel(x, y).GetBrightness() < 0.15) { return true; } }
-				}
-			}
-			return false;
+			return Dark(grid, grid.GetCellBounds(row, 2), 0.15f);
 		}
 
 		[Fact]
