@@ -27,6 +27,8 @@ namespace Ayuda.Tests
 			XmlUtility read = new XmlUtility(path);
 			Assert.Equal("640", read.getConfig("window", "width"));
 			Assert.Equal("", read.getConfig("window", "height"));
+			File.WriteAllText(path, "<window><width>");
+			Assert.Throws<System.ArgumentException>(() => new XmlUtility(path));
 		}
 
 		[Fact]
@@ -41,6 +43,7 @@ namespace Ayuda.Tests
 			ArrayList list = new ArrayList(new object[] { "a", 1 });
 			XmlTool.soapSerialize(list, "soap-test.xml");
 			Assert.Equal(list.ToArray(), ((ArrayList)XmlTool.soapDeserialize("soap-test.xml")).ToArray());
+			Assert.ThrowsAny<System.Exception>(() => XmlTool.soapSerialize(list, "missing/soap-test.xml"));
 			Assert.Equal(list.ToArray(), ((ArrayList)XmlTool.Deserialize(XmlTool.Serialize(list), typeof(ArrayList))).ToArray());
 
 			NamedItem item = new NamedItem();
@@ -79,12 +82,13 @@ namespace Ayuda.Tests
 			Assert.Equal("dept_code", sheet.Rows[4]["F4"]);
 			Assert.Equal(System.DBNull.Value, sheet.Rows[4]["F1"]);
 			Assert.Equal("3", conn.executeSQL("select * from [Sheet1$]").Tables[0].Rows[7][4]);
-			Assert.Null(conn.executeSQLtoTable("select * from [Missing$]"));
+			Assert.ThrowsAny<System.Exception>(() => conn.executeSQLtoTable("select * from [Missing$]"));
 			conn.close();
 			conn.getConnection(ExcelTests.Book);
 			conn.getConnection(Path.GetFullPath("data/BOOK2.XLS"));
 			conn.closeAll();
-			Assert.Null(conn.executeSQLtoTable("select * from [Other$]"));
+			Assert.ThrowsAny<System.Exception>(() => conn.executeSQLtoTable("select * from [Other$]"));
+			Assert.ThrowsAny<System.Exception>(() => conn.getConnection(Path.GetFullPath("missing.xls")));
 		}
 	}
 }

@@ -44,6 +44,8 @@ namespace MyLibrary.DBTools
 			}catch(Exception e)
 			{
 				Console.WriteLine(e.ToString());
+				// 開けなかったことを呼び出し元に知らせる
+				throw;
 			}
 		}
 
@@ -68,7 +70,7 @@ namespace MyLibrary.DBTools
 			{
 				Console.WriteLine(sql);
 				Console.WriteLine(e.ToString());
-				return null;
+				throw;
 			}
 		}
 
@@ -87,7 +89,7 @@ namespace MyLibrary.DBTools
 			{
 				Console.WriteLine(sql);
 				Console.WriteLine(e.ToString());
-				return null;
+				throw;
 			}
 		}
 

@@ -33,6 +33,8 @@ namespace MyLibrary.XmlTools
 			catch( Exception e )
 			{
 				Console.WriteLine( e.ToString() );
+				// 書けなかったことを呼び出し元に知らせる
+				throw;
 			}
 			finally
 			{
@@ -77,7 +79,9 @@ namespace MyLibrary.XmlTools
 
 			stream = new FileStream(filePath,FileMode.Create);
 			xtw = new XmlTextWriter(stream,System.Text.Encoding.GetEncoding( 932 ));
-			ds.WriteXml( stream, XmlWriteMode.WriteSchema);
+			// 宣言にShift_JISと書いてから、そのエンコーディングで書き出す
+			xtw.WriteStartDocument();
+			ds.WriteXml( xtw, XmlWriteMode.WriteSchema);
 			xtw.Close();
 			xtw = null;
 			stream.Close();
@@ -94,7 +98,9 @@ namespace MyLibrary.XmlTools
 
 			stream = new FileStream(getFolderPath() + fileName,FileMode.Create);
 			xtw = new XmlTextWriter(stream,System.Text.Encoding.GetEncoding( 932 ));
-			ds.WriteXml( stream, XmlWriteMode.WriteSchema);
+			// 宣言にShift_JISと書いてから、そのエンコーディングで書き出す
+			xtw.WriteStartDocument();
+			ds.WriteXml( xtw, XmlWriteMode.WriteSchema);
 			xtw.Close();
 			xtw = null;
 			stream.Close();
@@ -117,12 +123,19 @@ namespace MyLibrary.XmlTools
 			ds = new DataSet( name );
 			stream = new FileStream(filePath,FileMode.Open);
 			xtr = new XmlTextReader(stream);
-			xtr.XmlResolver = null;
-			ds.ReadXml(xtr, XmlReadMode.ReadSchema);
-			xtr.Close();
-			xtr = null;
-			stream.Close();
-			stream = null;
+			try
+			{
+				xtr.XmlResolver = null;
+				ds.ReadXml(xtr, XmlReadMode.ReadSchema);
+			}
+			finally
+			{
+				// 読めなくてもファイルを閉じる
+				xtr.Close();
+				xtr = null;
+				stream.Close();
+				stream = null;
+			}
 
 			return ds;
 		}
@@ -142,12 +155,19 @@ namespace MyLibrary.XmlTools
 			ds = new DataSet( name );
 			stream = new FileStream(getFolderPath() + fileName, FileMode.Open);
 			xtr = new XmlTextReader(stream);
-			xtr.XmlResolver = null;
-			ds.ReadXml(xtr, XmlReadMode.ReadSchema);
-			xtr.Close();
-			xtr = null;
-			stream.Close();
-			stream = null;
+			try
+			{
+				xtr.XmlResolver = null;
+				ds.ReadXml(xtr, XmlReadMode.ReadSchema);
+			}
+			finally
+			{
+				// 読めなくてもファイルを閉じる
+				xtr.Close();
+				xtr = null;
+				stream.Close();
+				stream = null;
+			}
 
 			return ds;
 		}
@@ -205,16 +225,19 @@ namespace MyLibrary.XmlTools
 		public static void Serialize( XmlItem item )
 		{
 			XmlSerializer xs = new XmlSerializer( item.GetType());
-			FileStream stream = new FileStream(getFolderPath() + item.FileName, FileMode.Create );
-			xs.Serialize( stream, item );
-			stream.Close();
+			// 書けなくてもファイルを閉じる
+			using( FileStream stream = new FileStream(getFolderPath() + item.FileName, FileMode.Create ))
+			{
+				xs.Serialize( stream, item );
+			}
 		}
 		public static void Serialize( XmlItem item, string path )
 		{
 			XmlSerializer xs = new XmlSerializer( item.GetType());
-			FileStream stream = new FileStream( path, FileMode.Create );
-			xs.Serialize( stream, item );
-			stream.Close();
+			using( FileStream stream = new FileStream( path, FileMode.Create ))
+			{
+				xs.Serialize( stream, item );
+			}
 		}
 
 
@@ -225,9 +248,10 @@ namespace MyLibrary.XmlTools
 				return null;
 			}
 			XmlSerializer xs = new XmlSerializer( item.GetType());
-			FileStream stream = new FileStream( getFolderPath() + item.FileName, FileMode.Open );
-			item = (XmlItem)xs.Deserialize( stream );
-			stream.Close();
+			using( FileStream stream = new FileStream( getFolderPath() + item.FileName, FileMode.Open ))
+			{
+				item = (XmlItem)xs.Deserialize( stream );
+			}
 			return item;
 		}
 
@@ -239,10 +263,10 @@ namespace MyLibrary.XmlTools
 			}
 
 			XmlSerializer xs = new XmlSerializer( item.GetType());
-			FileStream stream = new FileStream( path, FileMode.Open );
-			XmlItem i = (XmlItem)xs.Deserialize( stream );
-			stream.Close();
-			return i;
+			using( FileStream stream = new FileStream( path, FileMode.Open ))
+			{
+				return (XmlItem)xs.Deserialize( stream );
+			}
 		}
 
 		public static XmlItem Deserialize( Type type, string path )
@@ -253,10 +277,10 @@ namespace MyLibrary.XmlTools
 			}
 
 			XmlSerializer xs = new XmlSerializer( type );
-			FileStream stream = new FileStream( path, FileMode.Open );
-			XmlItem i = (XmlItem)xs.Deserialize( stream );
-			stream.Close();
-			return i;
+			using( FileStream stream = new FileStream( path, FileMode.Open ))
+			{
+				return (XmlItem)xs.Deserialize( stream );
+			}
 		}
 
 		private static string getFolderPath()

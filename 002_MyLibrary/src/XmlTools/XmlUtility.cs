@@ -101,7 +101,8 @@ namespace MyLibrary.XmlTools
 				element2.AppendChild( text);
 			} 
 
-			element2.FirstChild.Value = val;
+			// 子がエレメントのときも値だけにする
+			element2.InnerText = val;
 		}
 
 		private XmlDocument getXmlDocument( string path )
@@ -115,6 +116,8 @@ namespace MyLibrary.XmlTools
 			}
 			catch( Exception )
 			{
+				// 読めないファイルはnullを返す(コンストラクタで例外にする)
+				xmlDoc = null;
 			}
 			return xmlDoc;
 		}
