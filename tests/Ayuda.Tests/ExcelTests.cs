@@ -137,6 +137,8 @@ namespace Ayuda.Tests
 				NumericUpDown nowRow = Ui.Field<NumericUpDown>(dlg, "nupNowRow");
 				DataTable rows = Ui.Field<DataSet>(dlg, "setting").Tables[0];
 				DataGrid grid = Ui.Field<DataGrid>(dlg, "dgd_setting");
+				// the first read, with the spinner still at 0, shows the sheet's columns, not the cached format
+				Assert.Equal("F3", rows.Rows[2][1]);
 				nowRow.Value = nowRow.Maximum;
 				Assert.Equal("ユーザーID", rows.Rows[2][1]);
 				nowRow.Value = 0;
@@ -184,6 +186,30 @@ namespace Ayuda.Tests
 			});
 			Assert.Equal(5, Cache.ExcelFormat.StartRow);
 			Assert.Equal(new object[] { 2, 3 }, Cache.ExcelFormat.ColumnIndexs.ToArray());
+
+			string broken = Path.GetFullPath("format-broken-test.xml");
+			System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+			doc.Load(xml);
+			doc.DocumentElement["root"].RemoveChild(doc.DocumentElement["root"]["StartRow"]);
+			doc.Save(broken);
+			Cache.ExcelFormat.StartRow = 7;
+			Ui.WithDialogs(delegate { setting.PerformClick(); }, delegate(Form dlg) {
+				// a format file without 開始行 keeps the one shown
+				Ui.WithDialogs(delegate { Ui.Field<Button>(dlg, "cmd_open").PerformClick(); }, delegate(Form f) { Ui.ChooseFile(f, broken); });
+				Assert.Equal(7, Ui.Field<NumericUpDown>(dlg, "nupStartRow").Value);
+				// rows without a name can be ticked and stored; with nothing ticked the dialog still opens
+				DataGrid grid = Ui.Field<DataGrid>(dlg, "dgd_setting");
+				for (int i = 0; i < 5; i++) { Tick(grid, i); }
+				Press(dlg, "cmd_apply");
+				Assert.Equal(new object[] { 0, 1 }, Cache.ExcelFormat.ColumnIndexs.ToArray());
+				Assert.Equal("", Cache.ExcelFormat.ColumnNames[0]);
+				grid.Focus();
+				Tick(grid, 0);
+				Tick(grid, 1);
+				Press(dlg, "cmd_ok");
+			});
+			Assert.Equal(7, Cache.ExcelFormat.StartRow);
+			Assert.Empty(Cache.ExcelFormat.ColumnIndexs);
 			Ui.WithDialogs(delegate { setting.PerformClick(); }, delegate(Form dlg) { Press(dlg, "cmd_cancel"); });
 			form.Close();
 		}); }

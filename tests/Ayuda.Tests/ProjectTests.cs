@@ -69,15 +69,19 @@ namespace Ayuda.Tests
 
 		[Fact]
 		public void SaveAsksForANameOnceAndSaveAsWritesAnotherFile() { Ui.Run(delegate {
-			string first = Path.GetFullPath("save-test.aya"), second = Path.GetFullPath("save-as-test.aya");
+			string first = Path.GetFullPath("save-test.aya"), second = Path.GetFullPath("save-as-test.aya"), third = Path.GetFullPath("save-new-test.aya");
 			File.Delete(first);
 			File.Delete(second);
+			File.Delete(third);
 			MainForm form = Ui.Open();
 			Ui.Field<TabControl>(form, "tbc_format").TabPages[0].Controls[0].Text = "one";
 			Menu(form, 0, 3, first);
 			Ui.Field<TabControl>(form, "tbc_format").TabPages[0].Controls[0].Text = "two";
 			Menu(form, 0, 3);
 			Menu(form, 0, 4, second);
+			// after 新規作成, save asks for a name again and leaves the last file as it was
+			form.Menu.MenuItems[0].MenuItems[0].PerformClick();
+			Menu(form, 0, 3, third);
 			form.Close();
 			foreach (string file in new string[] { first, second }) {
 				Ayuda.Items.ProfileItem profile = new Ayuda.Items.ProfileItem();

@@ -174,6 +174,22 @@ namespace Ayuda.Tests
 			Assert.Equal(Color.Blue.ToArgb(), box.SelectionColor.ToArgb());
 			box.Select(10, 1);
 			Assert.Equal(Color.Red.ToArgb(), box.SelectionColor.ToArgb());
+			// a word far down a long text is coloured at once, without searching again from each step of its length
+			box.Text = new string('x', 10000).Replace(new string('x', 50), new string('x', 49) + "\n") + " @Upper($内容)";
+			System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+			box.Refresh();
+			Application.DoEvents();
+			Assert.InRange(watch.ElapsedMilliseconds, 0, 500);
+			box.Select(10008, 1);
+			Assert.Equal(Color.Red.ToArgb(), box.SelectionColor.ToArgb());
+			// the colour table of the options is saved to the file chosen
+			string saved = System.IO.Path.GetFullPath("emphasis-test.xml");
+			System.IO.File.Delete(saved);
+			Ui.WithDialogs(delegate { form.Menu.MenuItems[2].MenuItems[1].PerformClick(); }, delegate(Form dlg) {
+				Ui.WithDialogs(delegate { Ui.Field<Button>(Ui.Field<Control>(dlg, "pnl_emphasis"), "cmbSave").PerformClick(); }, delegate(Form f) { Ui.ChooseFile(f, saved); });
+				dlg.Close();
+			});
+			Assert.Contains("@関数名", System.IO.File.ReadAllText(saved));
 			form.Close();
 		}); }
 
@@ -206,14 +222,32 @@ namespace Ayuda.Tests
 			ExcelTests.Drop(form, ExcelTests.Book);
 			DataGridView view = Cache.FormatView;
 			ContextMenuStrip menu = Ui.Field<ContextMenuStrip>(view, "cms_dataGrid");
-			menu.Items[0].PerformClick();
+			string error = null, offered = null;
+			Action<Form> refuse = delegate(Form f) { error = f.Text; f.Close(); };
+			Ui.WithDialogs(delegate { menu.Items[0].PerformClick(); }, Name("aaa"));
 			Assert.True(Cache.ItemView.Items.ContainsKey("$aaa"));
+			Ui.WithDialogs(delegate { menu.Items[0].PerformClick(); }, Name("aaa"), refuse);
+			Assert.Equal(MessageConst.TITLE_SYSTEM_ERR, error);
+			Assert.Equal(6, view.Columns.Count);
 			Rectangle header = view.GetCellDisplayRectangle(5, -1, false);
 			Ui.Call(view, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, header.X + 5, header.Y + 5, 0));
-			menu.Items[2].PerformClick();
+			Ui.WithDialogs(delegate { menu.Items[2].PerformClick(); }, delegate(Form f) { offered = Ui.Find<TextBox>(f).Text; Name("test")(f); });
+			Assert.Equal("aaa", offered);
 			Assert.Equal("test", Cache.FormatSet.Tables[0].Columns[5].ColumnName);
 			Assert.Equal("test", view.Columns[5].HeaderText);
 			Assert.True(Cache.ItemView.Items.ContainsKey("$test") && !Cache.ItemView.Items.ContainsKey("$aaa"));
+			error = null;
+			Ui.WithDialogs(delegate { menu.Items[2].PerformClick(); }, Name("初期値"), refuse);
+			Assert.Equal(MessageConst.TITLE_SYSTEM_ERR, error);
+			Assert.Equal("test", view.Columns[5].HeaderText);
+			header = view.GetCellDisplayRectangle(0, -1, false);
+			Ui.Call(view, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, header.X + 5, header.Y + 5, 0));
+			error = null;
+			Ui.WithDialogs(delegate { menu.Items[1].PerformClick(); }, refuse);
+			Assert.Equal(MessageConst.TITLE_SYSTEM_ERR, error);
+			Assert.Equal(6, view.Columns.Count);
+			header = view.GetCellDisplayRectangle(5, -1, false);
+			Ui.Call(view, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, header.X + 5, header.Y + 5, 0));
 			menu.Items[1].PerformClick();
 			Assert.Equal(5, Cache.FormatSet.Tables[0].Columns.Count);
 			Assert.Equal(5, view.Columns.Count);

@@ -132,7 +132,7 @@ namespace Ayuda.Common
 			// resumes after it so every occurrence is reached.
 			while ((stPos < Text.Length) && (Find(findString,stPos,RichTextBoxFinds.MatchCase) != -1)) {
 				SelectionColor = cor;
-				stPos += SelectionLength;
+				stPos = SelectionStart + SelectionLength;
 			}
 		}
 		#region フォーマット受付処理

@@ -29,7 +29,8 @@ namespace Ayuda.Common
 		/// <returns>作成できたらtrue</returns>
 		public static bool folderExistsOrCreate(string path){
 			string folderPath = System.IO.Path.GetDirectoryName(path);
-			if(System.IO.Directory.Exists(folderPath)){
+			// フォルダのないファイル名のときは作るフォルダがない
+			if(IsNull(folderPath) || System.IO.Directory.Exists(folderPath)){
 				return true;
 			}
 			return System.IO.Directory.CreateDirectory(folderPath).Exists;

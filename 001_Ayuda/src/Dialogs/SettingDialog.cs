@@ -362,7 +362,15 @@ namespace Ayuda.Dialogs
 			{
 				// 読込ファイルのパスを格納
 				this.excelPath = ofd.FileName;
-				readExcelFile(this.excelPath);
+				try
+				{
+					readExcelFile(this.excelPath);
+				}
+				catch(Exception ex)
+				{
+					// 読み込めないファイルはエラーを表示する
+					MessageBox.Show(this, ex.Message, MessageConst.TITLE_SYSTEM_ERR, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
 			}
 		}
 
@@ -402,7 +410,16 @@ namespace Ayuda.Dialogs
 			ofd.Filter = "Xmlファイル|*.xml";
 			if(ofd.ShowDialog(this) == DialogResult.OK)
 			{
-				Cache.ExcelFormat.load(ofd.FileName);
+				try
+				{
+					Cache.ExcelFormat.load(ofd.FileName);
+				}
+				catch(Exception ex)
+				{
+					// 読み込めないファイルはエラーを表示する
+					MessageBox.Show(this, ex.Message, MessageConst.TITLE_SYSTEM_ERR, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					return;
+				}
 				// 先頭のセルに移ってから行を入れ替える(Mono のグリッドは入れ替えた後も選択中のセルに前の値を表示するため)
 				dgd_setting.CurrentCell = new DataGridCell(0, 0);
 				readExcelFormat();
@@ -498,29 +515,38 @@ namespace Ayuda.Dialogs
 			ExcelUtility excel = new ExcelUtility(conn);
 		
 			excel.bookRead(path);
-			StringCollection sheetName = excel.getSheetName();
+			try
+			{
+				StringCollection sheetName = excel.getSheetName();
 			
-			//「シート選択ダイアログ」を表示して選択したシート名を取得
-			SheetSelectDialog s = new SheetSelectDialog(sheetName);
-			string sheetValue = s.ShowDialog(this);
-			// キャンセルした場合は何も読み込まない
-			if(sheetValue == null){
+				//「シート選択ダイアログ」を表示して選択したシート名を取得
+				SheetSelectDialog s = new SheetSelectDialog(sheetName);
+				string sheetValue = s.ShowDialog(this);
+				// キャンセルした場合は何も読み込まない
+				if(sheetValue == null){
+					return;
+				}
+				//つぎに読み込むときのためにカラムがすでにあるとき削除する
+				if(excelDt!= null){
+					excelDt.Clear();
+					excelDt=null;
+				}
+			
+				excelDt = excel.sheetRead(sheetValue);
+				nupNowRow.Minimum = 0;
+				nupNowRow.Maximum = excelDt.Rows.Count;
+				// 0 のままだと ValueChanged が起きないので、そのときは直接行を入れ替える
+				if(nupNowRow.Value == 0)
+				{
+					nupNowRow_ValueChanged(nupNowRow, EventArgs.Empty);
+				}
+				nupNowRow.Value = 0;
+			}
+			finally
+			{
+				// 接続破棄
 				conn.close();
-				return;
 			}
-			//つぎに読み込むときのためにカラムがすでにあるとき削除する
-			if(excelDt!= null){
-				excelDt.Clear();
-				excelDt=null;
-			}
-			
-			excelDt = excel.sheetRead(sheetValue);
-			nupNowRow.Minimum = 0;
-			nupNowRow.Maximum = excelDt.Rows.Count;
-			nupNowRow.Value = 0;
-			
-			// 接続破棄
-			conn.close();
 		}
 
 		/// <summary>
@@ -528,7 +554,8 @@ namespace Ayuda.Dialogs
 		/// </summary>
 		private void readExcelFormat()
 		{
-			int maxNo =(int)Cache.ExcelFormat.ColumnIndexs[Cache.ExcelFormat.ColumnIndexs.Count - 1];
+			// 使用する列がないときは行を作らない
+			int maxNo = (Cache.ExcelFormat.ColumnIndexs.Count == 0) ? -1 : (int)Cache.ExcelFormat.ColumnIndexs[Cache.ExcelFormat.ColumnIndexs.Count - 1];
 			// 行を入れる前に戻す(戻すと ValueChanged が Excel の行で入れ替えるため)
 			nupNowRow.Value = 0;
 			
@@ -584,7 +611,8 @@ namespace Ayuda.Dialogs
 				if((bool)dr["使用する"]==true)
 				{
 					Cache.ExcelFormat.ColumnIndexs.Add(dr["№"]);
-					Cache.ExcelFormat.ColumnNames.Add((string)dr["カラム名"]);
+					// 空のセルのカラム名(DBNull)は空文字にする
+					Cache.ExcelFormat.ColumnNames.Add(dr["カラム名"].ToString());
 				}
 			}
 		}

@@ -189,6 +189,8 @@ namespace Ayuda.Forms {
                     Cache.FormatSet.Dispose();
                     Cache.FormatSet = null;
                 }
+                // 新しいプロジェクトになるので、上書き保存先のファイル名も忘れる
+                fileName = null;
             }
             // Profile is cleared on every reset, including the one made when a workbook is loaded.
             Cache.Profile = null;
@@ -247,7 +249,12 @@ namespace Ayuda.Forms {
             if (vals.Length <= 0) {
                 return;
             } else {
-                ExcelRead(vals[0]);
+                try {
+                    ExcelRead(vals[0]);
+                } catch (Exception ex) {
+                    // エラーメッセージの表示
+                    ErrorProcess(ex);
+                }
             }
 
         }
@@ -392,9 +399,14 @@ namespace Ayuda.Forms {
         private void mni_open_Click(object sender , System.EventArgs e) {
             ofd.Filter="Ayudaファイル|*.aya";
             if(ofd.ShowDialog(this)==DialogResult.OK){
-                openProFile(ofd.FileName);
-                // The file name is recorded only after a successful open.
-                fileName=ofd.FileName;
+                try {
+                    openProFile(ofd.FileName);
+                    // The file name is recorded only after a successful open.
+                    fileName=ofd.FileName;
+                } catch (Exception ex) {
+                    // エラーメッセージの表示
+                    ErrorProcess(ex);
+                }
             }
         }
 
@@ -406,7 +418,12 @@ namespace Ayuda.Forms {
         private void mni_excelOpen_Click(object sender , System.EventArgs e) {
             ofd.Filter="Excelファイル|*.xls";
             if(ofd.ShowDialog(this)==DialogResult.OK){
-                 ExcelRead(ofd.FileName);
+                try {
+                    ExcelRead(ofd.FileName);
+                } catch (Exception ex) {
+                    // エラーメッセージの表示
+                    ErrorProcess(ex);
+                }
             }
         }
 
@@ -961,39 +978,42 @@ namespace Ayuda.Forms {
             exl = new ExcelUtility(conn);// データベースの送信のコントラクタ
             //Excelデータ読込み開始
             exl.bookRead(path);
-            // シートの名前を取得
-            StringCollection sheetNames;
-            sheetNames = exl.getSheetName();
-            // シートビューにを設定
-            sheetView.setSheetNodes(Path.GetFileName(path) , sheetNames);
-            // ステータスバーのセットアップ
-            sbr.SetMaximum(sheetNames.Count);
-            sbr.SetValue(0);
-            sbr.SetStep(1);
-            ContextMenu t = new ContextMenu();
-            // シートのデータテーブル
-            System.Data.DataTable tbl;
-            // シート取得ループ
+            try {
+                // シートの名前を取得
+                StringCollection sheetNames;
+                sheetNames = exl.getSheetName();
+                // シートビューにを設定
+                sheetView.setSheetNodes(Path.GetFileName(path) , sheetNames);
+                // ステータスバーのセットアップ
+                sbr.SetMaximum(sheetNames.Count);
+                sbr.SetValue(0);
+                sbr.SetStep(1);
+                ContextMenu t = new ContextMenu();
+                // シートのデータテーブル
+                System.Data.DataTable tbl;
+                // シート取得ループ
          
-            foreach (String str in sheetNames) {
-                // DataTableのコピー
-                tbl = exl.sheetRead(str);
-                tbl.TableName = str;
-                // Tables are named after their sheet, so format() can look them up by the name in
-                // tsc_sheet.
-                Cache.ExcelSet.Tables.Add(tbl);
-                // シートコンボボックスにシートの名前を登録
-                tsc_sheet.Items.Add(str);
-                // ステータスバー値の増加
-                sbr.PerformStep();
+                foreach (String str in sheetNames) {
+                    // DataTableのコピー
+                    tbl = exl.sheetRead(str);
+                    tbl.TableName = str;
+                    // Tables are named after their sheet, so format() can look them up by the name in
+                    // tsc_sheet.
+                    Cache.ExcelSet.Tables.Add(tbl);
+                    // シートコンボボックスにシートの名前を登録
+                    tsc_sheet.Items.Add(str);
+                    // ステータスバー値の増加
+                    sbr.PerformStep();
                
+                }
+                // 文字フォーマットも設定
+                formatView.SetFormatTable();
+                // This throws if the workbook has no sheets, since index 0 then does not exist.
+                tsc_sheet.SelectedIndex = 0;
+            } finally {
+                // セッションの終了処理(読込みに失敗しても接続を閉じる)
+                conn.close();
             }
-            // 文字フォーマットも設定
-            formatView.SetFormatTable();
-            // This throws if the workbook has no sheets, since index 0 then does not exist.
-            tsc_sheet.SelectedIndex = 0;
-            // セッションの終了処理
-            conn.close();
             // バインディング
             formatView.SetDataBinding(Cache.FormatSet , "formatTbl");
             itemView.SetItem();

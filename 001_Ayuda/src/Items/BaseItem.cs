@@ -125,7 +125,8 @@ namespace Ayuda.Items
 				if(tableData is string){
 					setKey(setVal,key,decryptData);
 				}else if(tableData is int){
-					setKey(setVal,key,int.Parse(decryptData));
+					// 値がない(読めない)ときは今の値のままにする
+					setKey(setVal,key,(decryptData.Length > 0) ? int.Parse(decryptData) : tableData);
 				}else if(tableData is ArrayList){
 					setKey(setVal,key,XmlTool.Deserialize(decryptData,typeof(ArrayList)));
 				}else if(tableData is DataSet){

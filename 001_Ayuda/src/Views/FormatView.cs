@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using MyCtlLibrary;
 using Ayuda.Items;
 using Ayuda.Common;
+using Ayuda.Forms;
 
 namespace Ayuda.Views
 {
@@ -67,6 +68,8 @@ namespace Ayuda.Views
 				DataTable fmtTbl = Cache.FormatSet.Tables[0];
 				int colCount = fmtTbl.Columns.Count;
 				foreach (DataTable dt in Cache.ExcelSet.Tables) {
+					// フィールド列まで列がないシートは飛ばして、ほかのシートを読む
+					if (dt.Columns.Count <= pk) { continue; }
 					// Rows before StartRow are header rows of the sheet and are skipped.
 					for (int rIndex = Cache.ExcelFormat.StartRow; rIndex < dt.Rows.Count; rIndex++) {
 						DataRow dr = dt.Rows[rIndex];
@@ -178,7 +181,16 @@ namespace Ayuda.Views
 		}
 
 		private void tsm_add_Click(object sender, EventArgs e) {
-			Cache.FormatSet.Tables[0].Columns.Add("aaa",typeof(string));
+			AyudaForm form = (AyudaForm)this.FindForm();
+			try {
+				string name = "";
+				if (form.showNameDialog("列の名前を入力して下さい", ref name)) {
+					Cache.FormatSet.Tables[0].Columns.Add(name,typeof(string));
+				}
+			} catch (Exception ex) {
+				// 同じ名前の列があるときはエラーを表示する
+				form.ErrorProcess(ex);
+			}
 			this.refreshColumns();
 			// After the format columns change, the item view is rebuilt so item names and
 			// highlighting follow them.
@@ -186,13 +198,27 @@ namespace Ayuda.Views
 		}
 
 		private void tsm_delete_Click(object sender, EventArgs e) {
-			Cache.FormatSet.Tables[Const.DATATBL_NAME_FORMAT].Columns.RemoveAt(activeColumn);
+			try {
+				Cache.FormatSet.Tables[Const.DATATBL_NAME_FORMAT].Columns.RemoveAt(activeColumn);
+			} catch (Exception ex) {
+				// フィールド列(主キー)は削除できないのでエラーを表示する
+				((AyudaForm)this.FindForm()).ErrorProcess(ex);
+			}
 			this.refreshColumns();
 			Cache.ItemView.SetItem();
 		}
 
 		private void tsm_reName_Click(object sender, EventArgs e) {
-			Cache.FormatSet.Tables[0].Columns[activeColumn].ColumnName = "test";
+			AyudaForm form = (AyudaForm)this.FindForm();
+			try {
+				string name = Cache.FormatSet.Tables[0].Columns[activeColumn].ColumnName;
+				if (form.showNameDialog("列の名前を入力して下さい", ref name)) {
+					Cache.FormatSet.Tables[0].Columns[activeColumn].ColumnName = name;
+				}
+			} catch (Exception ex) {
+				// 同じ名前の列があるときはエラーを表示する
+				form.ErrorProcess(ex);
+			}
 			this.refreshColumns();
 			Cache.ItemView.SetItem();
 		}

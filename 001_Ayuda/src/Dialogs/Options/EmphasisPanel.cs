@@ -112,7 +112,11 @@ namespace Ayuda.Dialogs.Options
 		}
 
 		private void cmbSave_Click(object sender, EventArgs e) {
-			Cache.EmphasisTable.WriteXml(@"C:\aaa.xml",XmlWriteMode.WriteSchema);
+			SaveFileDialog sfd = new SaveFileDialog();
+			sfd.Filter = "Xmlファイル|*.xml";
+			if (sfd.ShowDialog(this) == DialogResult.OK) {
+				Cache.EmphasisTable.WriteXml(sfd.FileName,XmlWriteMode.WriteSchema);
+			}
 		}
 		#region イベント操作
 		private void cmbSave_MouseEnter(object sender, EventArgs e) {
