@@ -156,15 +156,15 @@ namespace Ayuda.Forms {
             dmx.DockingManager.ContentHidden += new Crownwood.Magic.Docking.DockingManager.ContentHandler(DockingManager_ContentHidden);
             dmx.DockingManager.ContextMenu += new Crownwood.Magic.Docking.DockingManager.ContextMenuHandler(DockingManager_ContextMenu);
 
-            // The keys given here are the same ones used by the View menu handlers and are matched
-            // in menuCheckedControl. Renaming one breaks both.
-            dmx.DockingManager.Contents.Add(consoleView, "console");
-            dmx.DockingManager.Contents.Add(itemView, "item");
+            // The keys are the Const view names that the View menu handlers and menuCheckedControl
+            // use too, and that the saved layouts name the views by.
+            dmx.DockingManager.Contents.Add(consoleView, Const.VIEW_NAME_CONSOLE);
+            dmx.DockingManager.Contents.Add(itemView, Const.VIEW_NAME_ITEM);
             itemView.DoubleClick += new EventHandler(itemView_DoubleClick);
-            dmx.DockingManager.Contents.Add(functionView, "function");
+            dmx.DockingManager.Contents.Add(functionView, Const.VIEW_NAME_FUNCTION);
             functionView.DoubleClick += new EventHandler(functionView_DoubleClick);
-            dmx.DockingManager.Contents.Add(sheetView, "sheet");
-            dmx.DockingManager.Contents.Add(formatView, "format");
+            dmx.DockingManager.Contents.Add(sheetView, Const.VIEW_NAME_SHEET);
+            dmx.DockingManager.Contents.Add(formatView, Const.VIEW_NAME_FORMAT);
             // The full reset runs before the saved layout is loaded, so the tabs and caches start
             // empty.
             ResetWindow(ResetLevel.All);
@@ -314,7 +314,7 @@ namespace Ayuda.Forms {
                 ContextMenu cmu = (ContextMenu)mni.Parent;
                 TabControlEx tcl = (TabControlEx)cmu.SourceControl;
                 string tabName = tcl.Text;
-                if (showNameDialog("タブの名前を入力して下さい" , ref tabName)) {
+                if (showNameDialog(Const.NAME_TITLE_TABNAME , ref tabName)) {
                     // The console tab at the same index is renamed too.
                     RenameTabPage(tabName , tcl.SelectedIndex);
                     // consoleViewのタブにも繁栄
@@ -472,7 +472,7 @@ namespace Ayuda.Forms {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void mni_itemView_Click(object sender , System.EventArgs e) {
-            dmx.DockingManager.ShowContent(dmx.DockingManager.Contents["item"]);   
+            dmx.DockingManager.ShowContent(dmx.DockingManager.Contents[Const.VIEW_NAME_ITEM]);   
         }
 
         /// <summary>関数一覧ビューを表示する場合の項目。
@@ -481,7 +481,7 @@ namespace Ayuda.Forms {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void mni_functionView_Click(object sender , System.EventArgs e) {
-            dmx.DockingManager.ShowContent(dmx.DockingManager.Contents["function"]);
+            dmx.DockingManager.ShowContent(dmx.DockingManager.Contents[Const.VIEW_NAME_FUNCTION]);
         }
 
         /// <summary>シート一覧ビューを表示する場合の項目
@@ -490,7 +490,7 @@ namespace Ayuda.Forms {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void mni_sheetView_Click(object sender , System.EventArgs e) {
-            dmx.DockingManager.ShowContent(dmx.DockingManager.Contents["sheet"]);
+            dmx.DockingManager.ShowContent(dmx.DockingManager.Contents[Const.VIEW_NAME_SHEET]);
         }
 
         /// <summary>アイテム設定ビューを表示する場合の項目
@@ -499,7 +499,7 @@ namespace Ayuda.Forms {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void mni_formatView_Click(object sender , System.EventArgs e) {
-            dmx.DockingManager.ShowContent(dmx.DockingManager.Contents["format"]);
+            dmx.DockingManager.ShowContent(dmx.DockingManager.Contents[Const.VIEW_NAME_FORMAT]);
         }
 
         /// <summary>コンソール画面を表示する場合の項目
@@ -508,7 +508,7 @@ namespace Ayuda.Forms {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void mni_consoleView_Click(object sender , System.EventArgs e) {
-            dmx.DockingManager.ShowContent(dmx.DockingManager.Contents["console"]);
+            dmx.DockingManager.ShowContent(dmx.DockingManager.Contents[Const.VIEW_NAME_CONSOLE]);
         }
         /// <summary>すべてのビューを表示する場合の項目
         /// 
@@ -944,23 +944,23 @@ namespace Ayuda.Forms {
         private void menuCheckedControl(string viewName , bool check) { 
             switch (viewName) {
 
-                case "console": //コンソールビュー
+                case Const.VIEW_NAME_CONSOLE: //コンソールビュー
                     mni_consoleView.Checked = check;
                     break;
 
-                case "format":
+                case Const.VIEW_NAME_FORMAT:
                     mni_formatView.Checked = check;
                     break;
 
-                case "function":
+                case Const.VIEW_NAME_FUNCTION:
                     mni_functionView.Checked = check;
                     break;
 
-                case "item":
+                case Const.VIEW_NAME_ITEM:
                     mni_itemView.Checked = check;
                     break;
 
-                case "sheet":
+                case Const.VIEW_NAME_SHEET:
                     mni_sheetView.Checked = check;
                     break;
             }
@@ -1015,7 +1015,7 @@ namespace Ayuda.Forms {
                 conn.close();
             }
             // バインディング
-            formatView.SetDataBinding(Cache.FormatSet , "formatTbl");
+            formatView.SetDataBinding(Cache.FormatSet , Const.DATATBL_NAME_FORMAT);
             itemView.SetItem();
             // フォーマットの着色
             foreach (FormatPage fcl in tbc_format.TabPages) {
@@ -1076,7 +1076,7 @@ namespace Ayuda.Forms {
         private void NewTabPage() {
             // タブの名前をダイヤログで取得
             string tabName = "";
-            if (showNameDialog("タブの名前を入力して下さい" , ref tabName)) {
+            if (showNameDialog(Const.NAME_TITLE_TABNAME , ref tabName)) {
                 // A matching console tab is added so format() can pair outputs by index.
                 AddTabPage(tabName);
                 consoleView.AddTabPage(tabName);
@@ -1254,7 +1254,7 @@ namespace Ayuda.Forms {
                     Cache.FormatSet.ReadXml(sr,System.Data.XmlReadMode.Auto);
                     if (Cache.FormatSet.Tables.Count > 0) {
                         // データバインディングの再開
-                        formatView.SetDataBinding(Cache.FormatSet,"formatTbl");
+                        formatView.SetDataBinding(Cache.FormatSet,Const.DATATBL_NAME_FORMAT);
 
                     }
                     itemView.SetItem();
@@ -1287,7 +1287,7 @@ namespace Ayuda.Forms {
         public void InitTabPage() {
             ClearTabPage();
             // A fresh window always starts with one tab named "formatter".
-            AddTabPage("formatter");
+            AddTabPage(Const.TAB_NAME_DEF);
         }
 
         /// <summary>ITabControlの実装

@@ -1,4 +1,5 @@
 using System.Collections;
+using Ayuda.Common;
 
 namespace Ayuda.Items
 {
@@ -22,7 +23,7 @@ namespace Ayuda.Items
             // TabNames and Formatters are parallel lists with one entry per tab page, so a new
             // profile starts with a single tab "formatter" whose formatter is an empty string.
             TabNames = new ArrayList();
-            TabNames.Add("formatter");
+            TabNames.Add(Const.TAB_NAME_DEF);
 
             // Keep this list the same length as TabNames; adding or removing a tab must update
             // both at the same index.

@@ -17,7 +17,7 @@ namespace Ayuda.Views
 
 		public void InitTabPage(){
 			this.ClearTabPage();
-			this.AddTabPage("formatter");
+			this.AddTabPage(Const.TAB_NAME_DEF);
 		}
 		public void ClearTabPage(){
 			this.TabPages.Clear();
