@@ -103,7 +103,7 @@ namespace Ayuda.Forms {
         private System.Windows.Forms.MenuItem menuItem1;
         private System.Windows.Forms.MenuItem mni_help;
         private System.Windows.Forms.MenuItem mni_saveAs;
-        #region méthode
+        #region メソッド
 
         /// <summary>
         /// アプリケーションのメイン エントリ ポイントです。
@@ -317,7 +317,7 @@ namespace Ayuda.Forms {
                 if (showNameDialog(Const.NAME_TITLE_TABNAME , ref tabName)) {
                     // The console tab at the same index is renamed too.
                     RenameTabPage(tabName , tcl.SelectedIndex);
-                    // consoleViewのタブにも繁栄
+                    // consoleViewのタブにも反映
                     consoleView.RenameTabPage(tabName , tcl.SelectedIndex);
                 }
 
@@ -974,28 +974,22 @@ namespace Ayuda.Forms {
             // ウィンドウリセット
             ResetWindow(ResetLevel.Excel);
             // ファイルオープン
-            Ayuda.Common.ExcelUtility exl;
-            exl = new ExcelUtility(conn);// データベースの送信のコントラクタ
+            ExcelUtility exl = new ExcelUtility(conn);// データベースの送信のコントラクタ
             //Excelデータ読込み開始
             exl.bookRead(path);
             try {
                 // シートの名前を取得
-                StringCollection sheetNames;
-                sheetNames = exl.getSheetName();
+                StringCollection sheetNames = exl.getSheetName();
                 // シートビューにを設定
                 sheetView.setSheetNodes(Path.GetFileName(path) , sheetNames);
                 // ステータスバーのセットアップ
                 sbr.SetMaximum(sheetNames.Count);
                 sbr.SetValue(0);
                 sbr.SetStep(1);
-                ContextMenu t = new ContextMenu();
-                // シートのデータテーブル
-                System.Data.DataTable tbl;
                 // シート取得ループ
-         
                 foreach (String str in sheetNames) {
-                    // DataTableのコピー
-                    tbl = exl.sheetRead(str);
+                    // DataTableのコピー(シートのデータテーブル)
+                    DataTable tbl = exl.sheetRead(str);
                     tbl.TableName = str;
                     // Tables are named after their sheet, so format() can look them up by the name in
                     // tsc_sheet.
@@ -1122,32 +1116,28 @@ namespace Ayuda.Forms {
             StringCollection output = new StringCollection();
             StringCollection tabs = new StringCollection();
 
-            TabControlEx tce = tbc_format;
-            TabControlEx cle = consoleView;
-            // Null checks on tbc_format and consoleView.
-            if (tce == null || cle == null) return;
+            if (tbc_format == null || consoleView == null) return;
 
             // Nothing is produced and no completion message is shown when no sheet has been
             // loaded.
             if (Cache.ExcelSet.Tables.Count == 0) return;
             // フォームの各タブテキストを取得
-            foreach (TabPage tp in tce.TabPages) {
+            foreach (TabPage tp in tbc_format.TabPages) {
                 // The template is the text of the first control on each tab page.
                 tabs.Add(tp.Controls[0].Text);
             }
-            int Index;
             // タブのテキストからループ
-            foreach (String frmt in tabs) {
+            foreach (String template in tabs) {
                 // 結果格納用
                 StringBuilder result = new StringBuilder("");
                 // Rows are read from StartRow onward. When StartRow is at or beyond the row count,
                 // the tab's result stays an empty string.
                 for (int i = Cache.ExcelFormat.StartRow; i < Cache.ExcelSet.Tables[sheetName].Rows.Count; i++) {
-                    DataRow xlxrw = Cache.ExcelSet.Tables[sheetName].Rows[i];
-                    StringBuilder exm = new StringBuilder(frmt);
+                    DataRow excelRow = Cache.ExcelSet.Tables[sheetName].Rows[i];
+                    StringBuilder rowText = new StringBuilder(template);
                     // A row whose key cell is empty is skipped entirely and adds nothing to the
                     // output.
-                    if (xlxrw[Cache.ExcelFormat.PrimaryKey] is DBNull) { continue; }// DBプライマリキーがDBnullのときはスキップ
+                    if (excelRow[Cache.ExcelFormat.PrimaryKey] is DBNull) { continue; }// DBプライマリキーがDBnullのときはスキップ
                     #region 項目の置き換え
                     int k = -1;
                     // ColumnIndexs and ColumnNames are walked in step through k, so both lists
@@ -1155,14 +1145,13 @@ namespace Ayuda.Forms {
                     // replaced by that column's cell text.
                     foreach (object col in Cache.ExcelFormat.ColumnIndexs) {
                         k++;
-                        Index = (int)col;
-                        // Excellのセルの値が空白の場合、nullをはじく
-                        string val = xlxrw[Index] as string;
+                        // Excelのセルの値が空白の場合、nullをはじく
+                        string val = excelRow[(int)col] as string;
                         if (val == null)
                             val = "";
                         // StringBuilder.Replace substitutes plain text, so "$A" also rewrites the
                         // start of "$AB" if "$A" is processed first.
-                        exm.Replace("$" + Cache.ExcelFormat.ColumnNames[k] , val);
+                        rowText.Replace("$" + Cache.ExcelFormat.ColumnNames[k] , val);
                     }
                     #endregion 項目の置き換えの終わり
 
@@ -1170,17 +1159,17 @@ namespace Ayuda.Forms {
                     // Rows.Find needs a primary key set on the format table and throws
                     // MissingPrimaryKeyException otherwise. A row with no matching format row is
                     // dropped from the output.
-                    DataRow row = Cache.FormatSet.Tables[0].Rows.Find(xlxrw[Cache.ExcelFormat.PrimaryKey]); // プライマリキーで検索
+                    DataRow row = Cache.FormatSet.Tables[0].Rows.Find(excelRow[Cache.ExcelFormat.PrimaryKey]); // プライマリキーで検索
                     if (row != null) {
-                        foreach (DataColumn cmn in Cache.FormatSet.Tables[0].Columns) {
+                        foreach (DataColumn column in Cache.FormatSet.Tables[0].Columns) {
                             string val = null;
-                            if (!(row[cmn] is DBNull)) {
-                                val = row[cmn] as string;
+                            if (!(row[column] is DBNull)) {
+                                val = row[column] as string;
                             }
                             if (val == null) val = "";
-                            exm.Replace("$" + cmn.ColumnName , val);
+                            rowText.Replace("$" + column.ColumnName , val);
                         }
-                        result.Append(exm);
+                        result.Append(rowText);
                         // The whole accumulated result is run through functionRun after each row,
                         // so text from earlier rows is parsed again on every later row.
                         result = new StringBuilder(functionRun(result.ToString()));
@@ -1192,12 +1181,12 @@ namespace Ayuda.Forms {
                 output.Add(result.ToString());
             }
             // フォーマット結果を反映する。
-            int index2 = 0;
+            int outputIndex = 0;
             // Output is assigned by position, so the console tabs must match the format tabs one
-            // for one in order. Extra console tabs make output[index2] go out of range.
-            foreach (TabPage c in cle.TabPages) {
-                c.Controls[0].Text = output[index2];
-                index2++;
+            // for one in order. Extra console tabs make output[outputIndex] go out of range.
+            foreach (TabPage c in consoleView.TabPages) {
+                c.Controls[0].Text = output[outputIndex];
+                outputIndex++;
             }
             MessageBox.Show(this , "完了しました。" , "完了" , MessageBoxButtons.OK , MessageBoxIcon.Information);
         }
@@ -1216,10 +1205,10 @@ namespace Ayuda.Forms {
                 }
             }
             Cache.Profile.MainFormXml = saveConfig();
-            using (StringWriter fsr = new StringWriter()) {
+            using (StringWriter sw = new StringWriter()) {
                 // The schema is written with the data so ReadXml can rebuild the table on load.
-                Cache.FormatSet.WriteXml(fsr,System.Data.XmlWriteMode.WriteSchema);
-                Cache.Profile.FormatXml = fsr.ToString();
+                Cache.FormatSet.WriteXml(sw,XmlWriteMode.WriteSchema);
+                Cache.Profile.FormatXml = sw.ToString();
             }
             Cache.Profile.TabNames.Clear();
             Cache.Profile.Formatters.Clear();
@@ -1248,10 +1237,10 @@ namespace Ayuda.Forms {
             loadConfig(Cache.Profile.MainFormXml);
 
             if (Cache.Profile.FormatXml != null && Cache.Profile.FormatXml.Length > 0) {
-                using (System.IO.StringReader sr = new System.IO.StringReader(Cache.Profile.FormatXml)) {
+                using (StringReader sr = new StringReader(Cache.Profile.FormatXml)) {
                     // データバインディング中のバインディン解除
                     formatView.SetDataBinding(null,null);
-                    Cache.FormatSet.ReadXml(sr,System.Data.XmlReadMode.Auto);
+                    Cache.FormatSet.ReadXml(sr,XmlReadMode.Auto);
                     if (Cache.FormatSet.Tables.Count > 0) {
                         // データバインディングの再開
                         formatView.SetDataBinding(Cache.FormatSet,Const.DATATBL_NAME_FORMAT);
@@ -1354,7 +1343,7 @@ namespace Ayuda.Forms {
         }
         private void tsb_Run_Click(object sender , EventArgs e) {
             // Runs on the sheet currently chosen in the toolbar combo box.
-            format((String)tsc_sheet.Text);
+            format(tsc_sheet.Text);
         }
         /// <summary>StringをPARSEする
         /// 
@@ -1371,13 +1360,13 @@ namespace Ayuda.Forms {
                 // character dropped, so an item ending in ")" is searched for as its name plus the
                 // opening parenthesis. The first item found in the list is handled here, and the
                 // text is then run again for the other calls.
-                locStart = val.IndexOf((item.Text).Substring(0 , item.Text.Length - 1));
+                locStart = val.IndexOf(item.Text.Substring(0 , item.Text.Length - 1));
                 if (locStart != -1) {
                     // The class name is built from the item text with its first character and its
                     // last two characters cut off, then placed in the Ayuda.Functions namespace
                     // with "Fnc" appended. Item texts shorter than three characters make Substring
                     // throw.
-                    fncName = "Ayuda.Functions." + (item.Text).Substring(1 , item.Text.Length - 3) + "Fnc";
+                    fncName = "Ayuda.Functions." + item.Text.Substring(1 , item.Text.Length - 3) + "Fnc";
                     // locClose is set to the index of the last character of the match, so the
                     // argument text starts at locClose + 1.
                     locClose = locStart + item.Text.Length - 2;
