@@ -304,9 +304,7 @@ namespace Ayuda.Dialogs
 
 			setting = new DataSet();
 			setting.Tables.Add("setting");
-			DataColumn workCol;
-			workCol = new DataColumn("№", typeof(int));
-			setting.Tables[0].Columns.Add(workCol);
+			setting.Tables[0].Columns.Add("№", typeof(int));
 			setting.Tables[0].Columns.Add("カラム名", typeof(string));
 			setting.Tables[0].Columns.Add("使用する", typeof(bool));
 
@@ -608,7 +606,7 @@ namespace Ayuda.Dialogs
 			// キャッシュを初期化して、ダイアログの情報に変更する
 			foreach(DataRow dr in setting.Tables[0].Rows)
 			{
-				if((bool)dr["使用する"]==true)
+				if((bool)dr["使用する"])
 				{
 					Cache.ExcelFormat.ColumnIndexs.Add(dr["№"]);
 					// 空のセルのカラム名(DBNull)は空文字にする

@@ -4,15 +4,13 @@ using System.Globalization;
 namespace Ayuda.Functions
 {
 	/// <summary>
-	/// Title Cass（単語の先頭文字を大文字にして他は小文字）を返す
+	/// Title Case（単語の先頭文字を大文字にして他は小文字）を返す
 	/// </summary>
 	internal class TitleCaseFnc : BaseFnc
 	{
 		public override string function(string val)
 		{
-			CultureInfo cltr = CultureInfo.CurrentCulture;
-			TextInfo ti = cltr.TextInfo;
-			return ti.ToTitleCase(val);
+			return CultureInfo.CurrentCulture.TextInfo.ToTitleCase(val);
 		}
 
 	}

@@ -79,7 +79,7 @@ namespace Ayuda.Views
 							// Only the key is filled; the other columns stay null for the user to
 							// enter.
 							object[] names = new object[colCount];
-							names[0] = (dr[pk]);
+							names[0] = dr[pk];
 							fmtTbl.Rows.Add(names);
 						}
 					}
@@ -94,18 +94,17 @@ namespace Ayuda.Views
 		/// テーブルの結び付け
 		/// </summary>
 		/// <param name="dataSource"></param>
-		/// <param name="dataMenber"></param>
-		public void SetDataBinding(object dataSource,string dataMenber) {
+		/// <param name="dataMember"></param>
+		public void SetDataBinding(object dataSource,string dataMember) {
 			this.DataSource = dataSource;
-			this.DataMember = dataMenber;
+			this.DataMember = dataMember;
 		}
-		private void dgd_setting_Enter(object sender,EventArgs e) {
+		private void FormatView_Enter(object sender,EventArgs e) {
 		}
-		private void dgd_setting_MouseMove(object sender,MouseEventArgs e) {
-			DataGridView gd = (DataGridView)this;
+		private void FormatView_MouseMove(object sender,MouseEventArgs e) {
 			try {
 				// HitTest gives -1 outside any column, and then no context menu is shown.
-				activeColumn = gd.HitTest(e.X,e.Y).ColumnIndex;
+				activeColumn = this.HitTest(e.X,e.Y).ColumnIndex;
 				if (activeColumn != -1) {
 					this.ContextMenuStrip = cms_dataGrid;
 				} else {
@@ -162,7 +161,7 @@ namespace Ayuda.Views
 			this.AllowUserToDeleteRows = false;
 			this.AllowUserToOrderColumns = true;
 			this.RowTemplate.Height = 21;
-			this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.dgd_setting_MouseMove);
+			this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.FormatView_MouseMove);
 			this.cms_dataGrid.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this)).EndInit();
 			this.ResumeLayout(false);

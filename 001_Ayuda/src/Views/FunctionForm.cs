@@ -74,9 +74,9 @@ namespace Ayuda.Views {
 			if (lvi == null) { return; }
 			// All items are cleared before the clicked one is selected, so exactly one item stays
 			// selected even on right-click.
-			foreach (ListViewItem LVI in lvi.ListView.Items) { LVI.Selected = false; }
-			lvi.ListView.Items[lvi.Index].Selected = true;
-			lvi.ListView.Select();
+			foreach (ListViewItem item in this.Items) { item.Selected = false; }
+			lvi.Selected = true;
+			this.Select();
 		}
 		#endregion
 	}

@@ -30,8 +30,7 @@ namespace MyLibrary.DBTools
 				if(!connTable.ContainsKey(connKey))
 				{
 					//configにDSNを書いておく。
-					string DSN;
-					DSN = ConfigurationSettings.AppSettings["Provider"]
+					string DSN = ConfigurationSettings.AppSettings["Provider"]
                         +ConfigurationSettings.AppSettings["DataSource"]
                         +path+"; "
                         +ConfigurationSettings.AppSettings["ExtendedProperties"];
@@ -59,7 +58,7 @@ namespace MyLibrary.DBTools
 		{
 			try
 			{
-				OleDbCommand cmd = new OleDbCommand(sql,(getOleDbConn()));
+				OleDbCommand cmd = new OleDbCommand(sql,getOleDbConn());
 				OleDbDataAdapter adapter = new OleDbDataAdapter();
 				adapter.SelectCommand = cmd;
 				DataSet ds = new DataSet();
@@ -78,7 +77,7 @@ namespace MyLibrary.DBTools
 		{
 			try
 			{
-				OleDbCommand cmd = new OleDbCommand(sql,(getOleDbConn()));
+				OleDbCommand cmd = new OleDbCommand(sql,getOleDbConn());
 				OleDbDataAdapter adapter = new OleDbDataAdapter();
 				adapter.SelectCommand = cmd;
 				DataTable dt= new DataTable();

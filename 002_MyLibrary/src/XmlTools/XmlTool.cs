@@ -286,12 +286,7 @@ namespace MyLibrary.XmlTools
 		private static string getFolderPath()
 		{
 			Assembly asm = Assembly.GetExecutingAssembly();
-			string me = null;
-			me = asm.Location;
-			string fpath = null;
-			fpath = me;
-			fpath = Path.GetDirectoryName( me ) + Path.DirectorySeparatorChar;
-			return fpath;
+			return Path.GetDirectoryName( asm.Location ) + Path.DirectorySeparatorChar;
 		}
 		private static bool XmlFileExists( string fileName )
 		{
