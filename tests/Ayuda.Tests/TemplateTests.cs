@@ -186,7 +186,7 @@ namespace Ayuda.Tests
 			string saved = System.IO.Path.GetFullPath("emphasis-test.xml");
 			System.IO.File.Delete(saved);
 			Ui.WithDialogs(delegate { form.Menu.MenuItems[2].MenuItems[1].PerformClick(); }, delegate(Form dlg) {
-				Ui.WithDialogs(delegate { Ui.Field<Button>(Ui.Field<Control>(dlg, "pnl_emphasis"), "cmbSave").PerformClick(); }, delegate(Form f) { Ui.ChooseFile(f, saved); });
+				Ui.WithDialogs(delegate { Ui.Field<Button>(Ui.Field<Control>(dlg, "pnl_emphasis"), "cmdSave").PerformClick(); }, delegate(Form f) { Ui.ChooseFile(f, saved); });
 				dlg.Close();
 			});
 			Assert.Contains("@関数名", System.IO.File.ReadAllText(saved));

@@ -111,7 +111,7 @@ namespace Ayuda.Dialogs.Options
 			}
 		}
 
-		private void cmbSave_Click(object sender, EventArgs e) {
+		private void cmdSave_Click(object sender, EventArgs e) {
 			SaveFileDialog sfd = new SaveFileDialog();
 			sfd.Filter = "Xmlファイル|*.xml";
 			if (sfd.ShowDialog(this) == DialogResult.OK) {
@@ -119,7 +119,7 @@ namespace Ayuda.Dialogs.Options
 			}
 		}
 		#region イベント操作
-		private void cmbSave_MouseEnter(object sender, EventArgs e) {
+		private void cmdSave_MouseEnter(object sender, EventArgs e) {
 			OnSelectedItemChange("強調表示定義をファイルに保存します。");
 		}
 
@@ -136,7 +136,7 @@ namespace Ayuda.Dialogs.Options
 			}
 		}
 
-		private void cmbSave_MouseLeave(object sender, EventArgs e) {
+		private void cmdSave_MouseLeave(object sender, EventArgs e) {
 			OnSelectedItemChange("");
 		}
 
@@ -201,7 +201,7 @@ namespace Ayuda.Dialogs.Options
 		/// </summary>
 		private void InitializeComponent() {
 			this.dgv = new System.Windows.Forms.DataGridView();
-			this.cmbSave = new System.Windows.Forms.Button();
+			this.cmdSave = new System.Windows.Forms.Button();
 			this.cmdLoad = new System.Windows.Forms.Button();
 			((System.ComponentModel.ISupportInitialize)(this.dgv)).BeginInit();
 			this.SuspendLayout();
@@ -221,17 +221,17 @@ namespace Ayuda.Dialogs.Options
 			this.dgv.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_CellValueChanged);
 			this.dgv.RowPostPaint += new System.Windows.Forms.DataGridViewRowPostPaintEventHandler(this.dgv_RowPostPaint);
 			// 
-			// cmbSave
+			// cmdSave
 			// 
-			this.cmbSave.Location = new System.Drawing.Point(283, 216);
-			this.cmbSave.Name = "cmbSave";
-			this.cmbSave.Size = new System.Drawing.Size(60, 26);
-			this.cmbSave.TabIndex = 3;
-			this.cmbSave.Text = "保存";
-			this.cmbSave.UseVisualStyleBackColor = true;
-			this.cmbSave.MouseLeave += new System.EventHandler(this.cmbSave_MouseLeave);
-			this.cmbSave.Click += new System.EventHandler(this.cmbSave_Click);
-			this.cmbSave.MouseEnter += new System.EventHandler(this.cmbSave_MouseEnter);
+			this.cmdSave.Location = new System.Drawing.Point(283, 216);
+			this.cmdSave.Name = "cmdSave";
+			this.cmdSave.Size = new System.Drawing.Size(60, 26);
+			this.cmdSave.TabIndex = 3;
+			this.cmdSave.Text = "保存";
+			this.cmdSave.UseVisualStyleBackColor = true;
+			this.cmdSave.MouseLeave += new System.EventHandler(this.cmdSave_MouseLeave);
+			this.cmdSave.Click += new System.EventHandler(this.cmdSave_Click);
+			this.cmdSave.MouseEnter += new System.EventHandler(this.cmdSave_MouseEnter);
 			// 
 			// cmdLoad
 			// 
@@ -248,7 +248,7 @@ namespace Ayuda.Dialogs.Options
 			// EmphasisPanel
 			// 
 			this.Controls.Add(this.cmdLoad);
-			this.Controls.Add(this.cmbSave);
+			this.Controls.Add(this.cmdSave);
 			this.Controls.Add(this.dgv);
 			this.Name = "EmphasisPanel";
 			this.Size = new System.Drawing.Size(373, 268);
@@ -262,7 +262,7 @@ namespace Ayuda.Dialogs.Options
 		#region ＧＵＩコンポーネント
 		private System.ComponentModel.IContainer components = null;
 		private System.Windows.Forms.DataGridView dgv;
-		private System.Windows.Forms.Button cmbSave;
+		private System.Windows.Forms.Button cmdSave;
 		private System.Windows.Forms.Button cmdLoad;
 		#endregion
 	}
