@@ -19,5 +19,17 @@ namespace MyCtlLibrary
 				SelectedTab.Show();
 			}
 		}
+
+		/// <summary>
+		/// 選択位置がまだ削除されたタブページを指しているときは、ページの Enter を送らない。
+		/// (Mono の TabControl はフォーカスのあるページを削除すると、選択位置を直す前にフォーカスをここへ移すため)
+		/// </summary>
+		protected override void OnEnter(System.EventArgs e)
+		{
+			if (SelectedIndex < TabCount)
+			{
+				base.OnEnter(e);
+			}
+		}
 	}
 }

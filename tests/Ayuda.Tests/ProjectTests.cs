@@ -103,8 +103,14 @@ namespace Ayuda.Tests
 			form.AddTabPage("second");
 			Cache.ConsoleView.AddTabPage("second");
 			Cache.ExcelFormat.StartRow = 7;
+			// the caret in the template box: Mono moves the focus off the removed page
+			TabControl tabs = Ui.Field<TabControl>(form, "tbc_format");
+			tabs.SelectedIndex = 1;
+			Assert.True(tabs.TabPages[1].Controls[0].Focus());
 			form.Menu.MenuItems[0].MenuItems[0].PerformClick();
-			Assert.Equal(1, Ui.Field<TabControl>(form, "tbc_format").TabPages.Count);
+			Application.DoEvents();
+			Assert.Equal(1, tabs.TabPages.Count);
+			Assert.Equal(0, tabs.SelectedIndex);
 			Assert.Equal("formatter", Cache.ConsoleView.TabPages[0].Text);
 			Assert.Equal(1, Cache.ConsoleView.TabPages.Count);
 			Assert.Empty(Cache.SheetView.Nodes);
