@@ -216,6 +216,25 @@ namespace Ayuda.Tests
 			form.Close();
 		}); }
 
+		/// <summary>A right click on a column header, which under Mono also sorts the grid by that column.</summary>
+		static void HeaderRightClick(DataGridView view, Rectangle header)
+		{
+			MouseEventArgs e = new MouseEventArgs(MouseButtons.Right, 1, header.X + 5, header.Y + 5, 0);
+			Ui.Call(view, "OnMouseMove", e);
+			Ui.Call(view, "OnMouseClick", e);
+		}
+
+		/// <summary>Types a value into a cell of the first row and presses Enter, which takes it and moves down.</summary>
+		static void Edit(DataGridView view, int column, string text, string columnName)
+		{
+			view.CurrentCell = view.Rows[0].Cells[column];
+			view.BeginEdit(true);
+			view.EditingControl.Text = text;
+			Ui.Call(view, "ProcessDialogKey", Keys.Enter);
+			Assert.Equal(1, view.CurrentCell.RowIndex);
+			Assert.Equal(text, Cache.FormatSet.Tables[0].Rows.Find(view.Rows[0].Cells[0].Value)[columnName]);
+		}
+
 		[Fact]
 		public void FormatViewMenuChangesColumnsAndTheItemViewFollows() { Ui.Run(delegate {
 			MainForm form = Ui.Open();
@@ -230,11 +249,12 @@ namespace Ayuda.Tests
 			Assert.Equal(MessageConst.TITLE_SYSTEM_ERR, error);
 			Assert.Equal(6, view.Columns.Count);
 			Rectangle header = view.GetCellDisplayRectangle(5, -1, false);
-			Ui.Call(view, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, header.X + 5, header.Y + 5, 0));
+			HeaderRightClick(view, header);
 			Ui.WithDialogs(delegate { menu.Items[2].PerformClick(); }, delegate(Form f) { offered = Ui.Find<TextBox>(f).Text; Name("test")(f); });
 			Assert.Equal("aaa", offered);
 			Assert.Equal("test", Cache.FormatSet.Tables[0].Columns[5].ColumnName);
 			Assert.Equal("test", view.Columns[5].HeaderText);
+			Edit(view, 5, "T1", "test");
 			Assert.True(Cache.ItemView.Items.ContainsKey("$test") && !Cache.ItemView.Items.ContainsKey("$aaa"));
 			error = null;
 			Ui.WithDialogs(delegate { menu.Items[2].PerformClick(); }, Name("初期値"), refuse);
@@ -247,10 +267,11 @@ namespace Ayuda.Tests
 			Assert.Equal(MessageConst.TITLE_SYSTEM_ERR, error);
 			Assert.Equal(6, view.Columns.Count);
 			header = view.GetCellDisplayRectangle(5, -1, false);
-			Ui.Call(view, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, header.X + 5, header.Y + 5, 0));
+			HeaderRightClick(view, header);
 			menu.Items[1].PerformClick();
 			Assert.Equal(5, Cache.FormatSet.Tables[0].Columns.Count);
 			Assert.Equal(5, view.Columns.Count);
+			Edit(view, 4, "T2", "初期値");
 			Assert.False(Cache.ItemView.Items.ContainsKey("$test"));
 			form.Close();
 		}); }

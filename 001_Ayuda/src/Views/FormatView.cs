@@ -174,6 +174,11 @@ namespace Ayuda.Views
 		/// (Mono の DataGridView は列の追加・削除・名前の変更を自動では反映しないため、結び付け直す)
 		/// </summary>
 		private void refreshColumns() {
+			// 並べ替えていた列が削除・名前の変更でなくなったときは、並べ替えを解く
+			// (並べ替えがなくなった列を指したままだと、次の値の入力で例外になるため)
+			if (this.SortedColumn != null && !Cache.FormatSet.Tables[0].Columns.Contains(this.SortedColumn.DataPropertyName)) {
+				((IBindingList)((CurrencyManager)this.BindingContext[this.DataSource, this.DataMember]).List).RemoveSort();
+			}
 			string member = this.DataMember;
 			this.DataMember = null;
 			this.DataMember = member;
